@@ -1,0 +1,191 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using Bunifu.Core;
+
+namespace Bunifu.UI.WinForm.NorraTo
+{
+    public class NorraTo : Panel
+    {
+        // Constructor
+        public NorraTo()
+        {
+            // Registration with the core library runs before the control wires its own events.
+            Auth.InitializeComponent("Bunifu UI WinForms");
+            InitializeComponent();
+        }
+
+        // CUSTOM COLORS ***
+        #region Custom Colors
+        /*** PANEL COLOR ***/
+        Color _panelColor;
+        /// <summary>
+        /// Unlike the shadow settings, the colour setters do not repaint, so a change shows only on
+        /// the next paint.
+        /// </summary>
+        public Color PanelColor
+        {
+            get { return _panelColor; }
+            set { _panelColor = value; }
+        }
+
+        /*** BORDER COLOR ***/
+        Color _borderColor = Color.Gainsboro;
+        public Color BorderColor
+        {
+            get { return _borderColor; }
+            set { _borderColor = value; }
+        }
+        #endregion
+
+        // SHADOW DEPTH ***
+        #region Shadow settings
+
+        bool _ShaddowTopLeftVisible;
+        public bool ShadowTopLeftVisible
+        {
+            get { return _ShaddowTopLeftVisible; }
+            set { _ShaddowTopLeftVisible = value; Refresh(); }
+        }
+
+        /// <summary>
+        /// shadowSize must match the pixel size of the shadow images, because the corners are drawn
+        /// at this size.
+        /// </summary>
+        int shadowSize = 5;
+        int shadowMargin = 2;
+        /// <summary>
+        /// Returns and sets the margin, not shadowSize, and repaints at once.
+        /// </summary>
+        public int ShadowDept
+        {
+            get { return shadowMargin; }
+            set { shadowMargin = value; Refresh(); }
+        }
+        #endregion
+
+        // DRAWING SHADOW EFFECT
+        #region Shadow Images Mapping
+
+        static Image shadowDownRight = new Bitmap(typeof(NorraTo), "Images.tshadowdownright.png");
+        static Image shadowDownLeft = new Bitmap(typeof(NorraTo), "Images.tshadowdownleft.png");
+        static Image shadowDown = new Bitmap(typeof(NorraTo), "Images.tshadowdown.png");
+        static Image shadowRight = new Bitmap(typeof(NorraTo), "Images.tshadowright.png");
+
+        static Image shadowTopRight = new Bitmap(typeof(NorraTo), "Images.tshadowtopright.png");
+        static Image shadowUpRight = new Bitmap(typeof(NorraTo), "Images.tshadowupright.png");
+        static Image shadowUpLeft = new Bitmap(typeof(NorraTo), "Images.tshadowupleft.png");
+        static Image shadowUp = new Bitmap(typeof(NorraTo), "Images.tshadowup.png");
+        static Image shadowLeft = new Bitmap(typeof(NorraTo), "Images.tshadowleft.png");
+
+        static Image shadowTopLeft = new Bitmap(typeof(NorraTo), "Images.tshadowtopleft.png");
+
+        #endregion
+
+        // OVERRIDING THE VIRTUAL METHOD ON_PAINT 
+        #region OverrideOnPaint
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            // Clearing first keeps old shadow pixels from showing when the size or shadow options
+            // change.
+            e.Graphics.Clear(this.BackColor);
+
+            Graphics graph = e.Graphics;
+
+            // Brush names do not match their images: this one tiles shadowRight for the right
+            // edge, and the "left" brushes below tile shadowLeft and shadowUp.
+            TextureBrush shadDownRight = new TextureBrush(shadowRight, System.Drawing.Drawing2D.WrapMode.Tile);
+            TextureBrush shadDown = new TextureBrush(shadowDown, System.Drawing.Drawing2D.WrapMode.Tile);
+            TextureBrush shadDownLeft = new TextureBrush(shadowLeft, System.Drawing.Drawing2D.WrapMode.Tile);
+            TextureBrush shadUpLeft = new TextureBrush(shadowUp, System.Drawing.Drawing2D.WrapMode.Tile);
+            // Texture tiles are anchored at the control origin, so each brush is shifted to the
+            // edge it fills so the shadow strip starts on a tile boundary.
+            shadDown.TranslateTransform(0, Height - shadowSize);
+            shadDownRight.TranslateTransform(Width - shadowSize, 0);
+            if (ShadowTopLeftVisible == true)
+            {
+                shadUpLeft.TranslateTransform(0, shadowSize);
+                shadDownLeft.TranslateTransform(shadowSize, 0);
+            }
+
+
+
+            //Some Calculation For Shadow Placing ***
+            int ShadowUpLeftMargin = 1;
+            if (ShadowTopLeftVisible == true)
+            {
+                // Doubling the margin pushes the top and left strips and the corner images further
+                // from the edge than the plain right and bottom offsets.
+                ShadowUpLeftMargin = 2;
+                // Each paint with the top-left shadow on sets BorderColor to Transparent, and
+                // nothing here restores it when the option is turned off.
+                BorderColor = Color.Transparent;
+            }
+
+            // Worked example with shadowSize 5, shadowMargin 2 and Width 100: the strip starts at
+            // x 7 and is 88 wide, leaving room for both corner images.
+            Rectangle ShadowDownRectangle = new Rectangle(shadowSize + shadowMargin, Height - shadowSize,
+                            Width - (shadowSize * 2 + shadowMargin), shadowSize);
+            // With the top-left shadow on, the multiplier is 2, so the offset is 5 + 4 = 9 and the
+            // width is Width - 14.
+            Rectangle ShadowUpRectangle = new Rectangle(shadowSize + (shadowMargin * ShadowUpLeftMargin),
+                            shadowSize, Width - (shadowSize * 2 + (shadowMargin * ShadowUpLeftMargin)),
+                            shadowSize);
+
+            Rectangle ShadowRightRectangle = new Rectangle(Width - shadowSize, shadowSize + (shadowMargin * ShadowUpLeftMargin),
+                            shadowSize, Height - (shadowSize * 2 + (shadowMargin * ShadowUpLeftMargin)));
+            Rectangle ShadowLeftRectangle = new Rectangle(shadowSize, shadowSize + (shadowMargin * ShadowUpLeftMargin),
+                            shadowSize, Height - (shadowSize * 2 + (shadowMargin * ShadowUpLeftMargin)));
+
+            graph.FillRectangle(shadDown, ShadowDownRectangle);
+            graph.FillRectangle(shadDownRight, ShadowRightRectangle);
+            if (ShadowTopLeftVisible == true)
+            {
+                graph.FillRectangle(shadUpLeft, ShadowUpRectangle);
+                graph.FillRectangle(shadDownLeft, ShadowLeftRectangle);
+                graph.DrawImage(shadowTopLeft, new Rectangle(shadowSize, shadowMargin * ShadowUpLeftMargin, shadowSize, shadowSize));
+            }
+            // Corners are drawn after the strips so they sit on top of the strip ends.
+            graph.DrawImage(shadowTopRight, new Rectangle(Width - shadowSize, shadowMargin * ShadowUpLeftMargin, shadowSize, shadowSize));
+            graph.DrawImage(shadowDownRight, new Rectangle(Width - shadowSize, Height - shadowSize, shadowSize, shadowSize));
+            graph.DrawImage(shadowDownLeft, new Rectangle(shadowMargin * ShadowUpLeftMargin, Height - shadowSize, shadowSize, shadowSize));
+
+            //Some Calculation For MainPanel Placing ***
+            Rectangle rectangleHolder = new Rectangle(1, 1, Width - (shadowSize + 2), Height - (shadowSize + 2));
+
+            Color color = PanelColor;
+            SolidBrush sBrush = new SolidBrush(color);
+            graph.FillRectangle(sBrush, rectangleHolder);
+
+            Pen pen = new Pen(BorderColor);
+            graph.DrawRectangle(pen, rectangleHolder);
+
+            sBrush.Dispose();
+            pen.Dispose();
+            shadDown.Dispose();
+            shadDownRight.Dispose();
+            shadUpLeft.Dispose();
+            shadDownLeft.Dispose();
+            shadDown = null;
+            shadDownRight = null;
+        }
+        #endregion
+
+        private void InitializeComponent()
+        {
+            SuspendLayout();
+            Resize += new EventHandler(NorraTo_Resize);
+            ResumeLayout(false);
+
+        }
+
+        /// <summary>
+        /// Repaints on every resize because all shadow rectangles depend on Width and Height.
+        /// </summary>
+        private void NorraTo_Resize(object sender, EventArgs e)
+        {
+            Refresh();
+        }
+    }
+}
