@@ -430,7 +430,7 @@ namespace Bunifu.UI.WinForms
         public OblaTec2()
         {
             InitializeComponent();
-            LicenseValidator.Validate(Options.ProductTypes.FREE, typeof(OblaTec2), this);
+            LicenseValidator.Validate(Licensing.Options.ProductTypes.FREE, typeof(OblaTec2), this);
             SetStyle(ControlStyles.AllPaintingInWmPaint, true);
             SetStyle(ControlStyles.DoubleBuffer, true);
             SetStyle(ControlStyles.ResizeRedraw, true);

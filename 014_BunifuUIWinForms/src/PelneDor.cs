@@ -45,7 +45,7 @@ namespace Bunifu.UI.WinForms
             this.SetStyle(ControlStyles.SupportsTransparentBackColor, true);
 
             // Payware license validation.
-            Options.ProductTypes products = Options.ProductTypes.None;
+            Licensing.Options.ProductTypes products = Licensing.Options.ProductTypes.None;
             LicenseValidator.Validate(products, typeof(PelneDor), this);
 
             Refresh();

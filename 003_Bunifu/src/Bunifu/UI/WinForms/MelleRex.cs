@@ -458,7 +458,7 @@ namespace Bunifu.UI.WinForms
                 int xBorder = _borderThickness % 2 == 0 ? borderRect.X + (_borderThickness / 2) : borderRect.X + 1 + (_borderThickness / 2);
                 int heightBorder = _borderThickness % 2 == 0 ? borderRect.Height - (_borderThickness / 2) : borderRect.Height - 1 - (_borderThickness / 2);
 
-                GraphicsExtension.DrawRoundedRectangle(graphics, borderPen, xBorder, borderRect.Y, borderRect.Width, heightBorder, _borderRadius);
+                Utilities.NorraTo.RoundedRectangle.DrawRoundedRectangle(graphics, borderPen, new Rectangle(xBorder, borderRect.Y, borderRect.Width, heightBorder), _borderRadius);
 
                 if (this.Text.Length > 0)
                 {

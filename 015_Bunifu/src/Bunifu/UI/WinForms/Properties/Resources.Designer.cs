@@ -55,5 +55,14 @@ namespace Bunifu.UI.WinForms.Properties {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+        
+        /// <summary>
+        ///   The default picture of MideTix, embedded beside this class as avatar.png.
+        /// </summary>
+        internal static System.Drawing.Bitmap avatar {
+            get {
+                return new System.Drawing.Bitmap(typeof(Resources), "avatar.png");
+            }
+        }
     }
 }
