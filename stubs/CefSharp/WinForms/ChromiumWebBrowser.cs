@@ -31,10 +31,15 @@ namespace CefSharp.WinForms
             Controls.Add(_page);
         }
 
+        /// <summary>
+        /// The load starts from the message loop, once the windows around this control are made:
+        /// a handler that is called while its form is still being made would find Mono's
+        /// InvokeRequired false on any thread.
+        /// </summary>
         protected override void OnHandleCreated(EventArgs e)
         {
             base.OnHandleCreated(e);
-            Load(Address);
+            BeginInvoke(new Action(() => Load(Address)));
         }
 
         public void Load(string address)
