@@ -64,7 +64,7 @@ namespace CefSharp
         void Continue(string downloadPath, bool showDialog);
     }
 
-    public interface IDownloadItemCallback : IDisposable
+    public interface IDownloadItemCallback
     {
     }
 

@@ -16,7 +16,6 @@ namespace EasyTabs
     public class TitleBarTabs : Form
     {
         private const int StripHeight = 28, TabWidth = 200;
-        private int _selected;
 
         public List<TitleBarTab> Tabs { get; } = new List<TitleBarTab>();
 
@@ -34,7 +33,8 @@ namespace EasyTabs
         }
 
         /// <summary>
-        /// Every content form lives inside this window, the selected one shown below the strip.
+        /// Every content form lives inside this window; the first tab is the selected one, shown
+        /// below the strip.
         /// </summary>
         private void ShowSelectedTab()
         {
@@ -48,7 +48,7 @@ namespace EasyTabs
                     content.Dock = DockStyle.Fill;
                     Controls.Add(content);
                 }
-                content.Visible = i == _selected;
+                content.Visible = i == 0;
             }
             RedrawTabs();
         }
@@ -73,22 +73,12 @@ namespace EasyTabs
             {
                 Form content = Tabs[i].Content;
                 var tab = new Rectangle(i * TabWidth, 0, TabWidth, StripHeight);
-                e.Graphics.FillRectangle(i == _selected ? SystemBrushes.Window : SystemBrushes.ControlDark, tab);
+                e.Graphics.FillRectangle(i == 0 ? SystemBrushes.Window : SystemBrushes.ControlDark, tab);
                 if (content.Icon != null)
                     e.Graphics.DrawIcon(content.Icon, new Rectangle(tab.X + 6, 6, 16, 16));
                 TextRenderer.DrawText(e.Graphics, content.Text, Font, new Rectangle(tab.X + 28, 0, TabWidth - 32, StripHeight), ForeColor,
                     TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
             }
-        }
-
-        protected override void OnMouseDown(MouseEventArgs e)
-        {
-            if (e.Y < StripHeight && e.X / TabWidth < Tabs.Count)
-            {
-                _selected = e.X / TabWidth;
-                ShowSelectedTab();
-            }
-            base.OnMouseDown(e);
         }
     }
 }

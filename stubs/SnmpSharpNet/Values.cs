@@ -37,42 +37,41 @@ namespace SnmpSharpNet
         }
     }
 
-    public class Integer32 : AsnType
+    /// <summary>
+    /// A numeric value as the agent sent it.
+    /// </summary>
+    public abstract class AsnValue<T> : AsnType
     {
-        public int Value { get; }
-        internal Integer32(int value) { Value = value; }
-        public override string ToString() => Value.ToString();
+        public T Value { get; }
+        internal AsnValue(T value) { Value = value; }
     }
 
-    public class Counter32 : AsnType
+    public class Integer32 : AsnValue<int>
     {
-        public uint Value { get; }
-        internal Counter32(uint value) { Value = value; }
-        public override string ToString() => Value.ToString();
+        internal Integer32(int value) : base(value) { }
     }
 
-    public class Gauge32 : AsnType
+    public class Counter32 : AsnValue<uint>
     {
-        public uint Value { get; }
-        internal Gauge32(uint value) { Value = value; }
-        public override string ToString() => Value.ToString();
+        internal Counter32(uint value) : base(value) { }
+    }
+
+    public class Gauge32 : AsnValue<uint>
+    {
+        internal Gauge32(uint value) : base(value) { }
     }
 
     /// <summary>
     /// Hundredths of a second.
     /// </summary>
-    public class TimeTicks : AsnType
+    public class TimeTicks : AsnValue<uint>
     {
-        public uint Value { get; }
-        internal TimeTicks(uint value) { Value = value; }
-        public override string ToString() => Value.ToString();
+        internal TimeTicks(uint value) : base(value) { }
     }
 
-    public class Counter64 : AsnType
+    public class Counter64 : AsnValue<ulong>
     {
-        public ulong Value { get; }
-        internal Counter64(ulong value) { Value = value; }
-        public override string ToString() => Value.ToString();
+        internal Counter64(ulong value) : base(value) { }
     }
 
     public class IpAddress : AsnType
