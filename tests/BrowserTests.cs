@@ -144,29 +144,35 @@ namespace Tests
             byte[] body = new byte[3500000];
             new Random(7).NextBytes(body);
             string name = "report-" + Guid.NewGuid().ToString("N") + ".bin";
-            using (var server = new PageServer())
+            try
             {
-                server.Serve("/get", "application/octet-stream", body, name);
-                Ui.Run(() =>
+                using (var server = new PageServer())
                 {
-                    using (Open(server.Root + "get", out frmBrowser browser))
+                    server.Serve("/get", "application/octet-stream", body, name);
+                    Ui.Run(() =>
                     {
-                        var handler = (DownloadHandler)browser.chromeBrowser.DownloadHandler;
-                        DateTime? completed = null;
-                        handler.OnDownloadUpdatedFired += (sender, item) => { if (item.IsComplete) completed = DateTime.UtcNow; };
-                        Ui.WaitFor(() => completed != null);
-                        DownloadProgress window = handler.downloadProgress;
-                        Assert.True(window.Visible);
-                        Assert.Equal(100, window.ProgressBar1.Value);
-                        Assert.Equal("100%  3MB / 3MB", window.ProgressPrecentage.Text);
-                        Assert.Equal(name, window.ProgressFileName.Text);
-                        Assert.Equal(body, File.ReadAllBytes(Downloaded(name)));
-                        Ui.WaitFor(() => window.IsDisposed, 10);
-                        Assert.InRange((DateTime.UtcNow - completed.Value).TotalSeconds, 4.5, 7);
-                    }
-                });
+                        using (Open(server.Root + "get", out frmBrowser browser))
+                        {
+                            var handler = (DownloadHandler)browser.chromeBrowser.DownloadHandler;
+                            DateTime? completed = null;
+                            handler.OnDownloadUpdatedFired += (sender, item) => { if (item.IsComplete) completed = DateTime.UtcNow; };
+                            Ui.WaitFor(() => completed != null);
+                            DownloadProgress window = handler.downloadProgress;
+                            Assert.True(window.Visible);
+                            Assert.Equal(100, window.ProgressBar1.Value);
+                            Assert.Equal("100%  3MB / 3MB", window.ProgressPrecentage.Text);
+                            Assert.Equal(name, window.ProgressFileName.Text);
+                            Assert.Equal(body, File.ReadAllBytes(Downloaded(name)));
+                            Ui.WaitFor(() => window.IsDisposed, 10);
+                            Assert.InRange((DateTime.UtcNow - completed.Value).TotalSeconds, 4.5, 7);
+                        }
+                    });
+                }
             }
-            File.Delete(Downloaded(name));
+            finally
+            {
+                File.Delete(Downloaded(name));
+            }
         }
 
         [Fact]
