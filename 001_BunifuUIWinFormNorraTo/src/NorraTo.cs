@@ -113,14 +113,15 @@ namespace Bunifu.UI.WinForm.NorraTo
 
             //Some Calculation For Shadow Placing ***
             int ShadowUpLeftMargin = 1;
+            Color borderColor = BorderColor;
             if (ShadowTopLeftVisible == true)
             {
                 // Doubling the margin pushes the top and left strips and the corner images further
                 // from the edge than the plain right and bottom offsets.
                 ShadowUpLeftMargin = 2;
-                // Each paint with the top-left shadow on sets BorderColor to Transparent, and
-                // nothing here restores it when the option is turned off.
-                BorderColor = Color.Transparent;
+                // With the top-left shadow on, this paint draws no border; BorderColor keeps its
+                // value for when the option is turned off.
+                borderColor = Color.Transparent;
             }
 
             // Worked example with shadowSize 5, shadowMargin 2 and Width 100: the strip starts at
@@ -152,13 +153,16 @@ namespace Bunifu.UI.WinForm.NorraTo
             graph.DrawImage(shadowDownLeft, new Rectangle(shadowMargin * ShadowUpLeftMargin, Height - shadowSize, shadowSize, shadowSize));
 
             //Some Calculation For MainPanel Placing ***
-            Rectangle rectangleHolder = new Rectangle(1, 1, Width - (shadowSize + 2), Height - (shadowSize + 2));
+            // With the top-left shadow on, the panel starts below and right of its strips, which
+            // end at twice shadowSize, so the fill does not cover them.
+            int panelOffset = ShadowTopLeftVisible ? shadowSize * 2 : 1;
+            Rectangle rectangleHolder = new Rectangle(panelOffset, panelOffset, Width - (shadowSize + 1 + panelOffset), Height - (shadowSize + 1 + panelOffset));
 
             Color color = PanelColor;
             SolidBrush sBrush = new SolidBrush(color);
             graph.FillRectangle(sBrush, rectangleHolder);
 
-            Pen pen = new Pen(BorderColor);
+            Pen pen = new Pen(borderColor);
             graph.DrawRectangle(pen, rectangleHolder);
 
             sBrush.Dispose();

@@ -29,6 +29,7 @@ namespace Bunifu.UI.WinForms
         #region Fields
 
         private bool _enableAutoTransitions;
+        private bool _stopRequested;
         private int _progessValue;
         private Control _control;
         private Timer colorTimer;
@@ -114,7 +115,8 @@ namespace Bunifu.UI.WinForms
 
             set
             {
-                colorArray = value;
+                // A copy: reversing it after each pass leaves the caller's array as it was.
+                colorArray = (Color[])value?.Clone();
                 Refresh();
             }
         }
@@ -162,6 +164,7 @@ namespace Bunifu.UI.WinForms
             set
             {
                 _enableAutoTransitions = value;
+                _stopRequested = !value;
                 colorTimer.Enabled = value;
                 Refresh();
             }
@@ -243,6 +246,7 @@ namespace Bunifu.UI.WinForms
         /// </summary>
         public void Start()
         {
+            _stopRequested = false;
             colorTimer.Start();
         }
 
@@ -251,6 +255,7 @@ namespace Bunifu.UI.WinForms
         /// </summary>
         public void Stop()
         {
+            _stopRequested = true;
             colorTimer.Stop();
         }
 
@@ -259,6 +264,7 @@ namespace Bunifu.UI.WinForms
         /// </summary>
         public void Continue()
         {
+            _stopRequested = false;
             colorTimer.Start();
         }
 
@@ -353,7 +359,8 @@ namespace Bunifu.UI.WinForms
                     Array.Reverse(colorArray);
                 }
 
-                colorTimer.Enabled = true;
+                // A handler above may have called Stop or turned AutoTransition off.
+                colorTimer.Enabled = !_stopRequested;
             }
             catch (Exception)
             { }
@@ -406,7 +413,7 @@ namespace Bunifu.UI.WinForms
             /// <summary>
             /// Initializes a new instance of the <see cref="BunifuDesigner"/> class.
             /// </summary>
-            private BunifuDesigner() { }
+            public BunifuDesigner() { }
 
             /// <summary>
             /// Gets the designer action list collection.

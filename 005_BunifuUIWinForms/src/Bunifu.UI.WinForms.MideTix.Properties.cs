@@ -79,7 +79,7 @@ namespace Bunifu.UI.WinForms
         {
             private DesignerActionListCollection _actionLists;
 
-            private BunifuDesigner()
+            public BunifuDesigner()
             {
                 AutoResizeHandles = true;
             }

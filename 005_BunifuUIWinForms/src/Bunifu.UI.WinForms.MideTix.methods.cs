@@ -21,7 +21,7 @@ namespace Bunifu.UI.WinForms
                     this.Region = new Region(path);
 
                     // Redraw a smooth border color to eliminate default border.
-                    using (Pen shadow = new Pen(new SolidBrush(this.Parent.BackColor), 0))
+                    using (Pen shadow = new Pen(this.Parent.BackColor, 0))
                     {
                         pe.Graphics.DrawPath(shadow, path);
                     }

@@ -262,12 +262,14 @@ namespace Bunifu.UI.Winforms
             gfxPath.AddArc(Bounds.X + Bounds.Width - CornerRadius, Bounds.Y + Bounds.Height - CornerRadius, CornerRadius, CornerRadius, 0, 90);
             gfxPath.AddArc(Bounds.X, Bounds.Y + Bounds.Height - CornerRadius, CornerRadius, CornerRadius, 90, 90);
             gfxPath.CloseAllFigures();
-            gfx.FillPath(new SolidBrush(FillColor), gfxPath);
+            using (SolidBrush fillBrush = new SolidBrush(FillColor))
+                gfx.FillPath(fillBrush, gfxPath);
             // The fill above uses the caller's smoothing mode. Only the outline uses HighQuality,
             // and AntiAlias is left set afterwards.
             gfx.SmoothingMode = SmoothingMode.HighQuality;
             gfx.DrawPath(DrawPen, gfxPath);
             gfx.SmoothingMode = SmoothingMode.AntiAlias;
+            gfxPath.Dispose();
         }
 
         public static Image RoundCorners(Image StartImage, int CornerRadius, Color BackgroundColor)
@@ -352,11 +354,11 @@ namespace Bunifu.UI.Winforms
                 CONST1 = 1;
             }
             // Without an extra ratio (single colour) the track is Width - 2*BorderThickness. With
-            // a gradient it is Width - 2*1.6*BorderThickness. For example, Width 284,
-            // BorderThickness 2 and range 0..100 give Value 50 → 50*277.6/100 = 138.8 → 139 px
-            // (gradient) or 50*280/100 = 140 px (single colour). The width term is a double, so
-            // the division is not integer division.
-            int returnValue = (int)Math.Round(((Value * (this.Width - (BorderThickness * CONST1 * 2))) / (MaximumValue - MinimumValue)), 0);
+            // a gradient it is Width - 2*1.6*BorderThickness. The value counts from MinimumValue.
+            // For example, Width 284, BorderThickness 2 and range 0..100 give Value 50 →
+            // 50*277.6/100 = 138.8 → 139 px (gradient) or 50*280/100 = 140 px (single colour).
+            // The width term is a double, so the division is not integer division.
+            int returnValue = (int)Math.Round((((Value - MinimumValue) * (this.Width - (BorderThickness * CONST1 * 2))) / (MaximumValue - MinimumValue)), 0);
 
             return returnValue;
         }
@@ -380,9 +382,9 @@ namespace Bunifu.UI.Winforms
         private void RenderProgressByValue(int Value)
         {
             int ValueY = Value;
-            // A Bitmap of width 0 throws ArgumentException, so the minimum drawable value is 1.
+            // A Bitmap of width 0 throws ArgumentException, so the drawn width is at least 1 px.
             if (ValueY == 0) { ValueY = 1; }
-            int ProgressWidth = ValueToPixel(ValueY);
+            int ProgressWidth = Math.Max(1, ValueToPixel(ValueY));
 
 
             Bitmap ProgressBox = new Bitmap(ProgressWidth, this.Size.Height);
@@ -401,9 +403,11 @@ namespace Bunifu.UI.Winforms
                 progressPanel.Top = (Height / 2) - (progressPanel.Height / 2) + ((int)Math.Round((BorderThickness / 2.0), 0)) + 1;
                 progressPanel.Left = BorderThickness + (BorderThickness / 2);
 
+                ProgressBox.Dispose();
                 ProgressBox = RenreMex.ApplyGradient(this, ProgressColorLeft, ProgressColorRight, 1);
                 // This overload returns null if any step throws, for example when the requested
                 // size is not positive. The panel then shows no image.
+                progressPanel.Image?.Dispose();
                 progressPanel.Image = RoundCorners(new Size(this.Width - (progressPanel.Left * 2), progressPanel.Height - BorderThickness), ProgressBox, BorderRadius, Color.Transparent);
                 progressPanel.BackColor = Color.Transparent;
                 ProgressBox.Dispose();
@@ -419,8 +423,10 @@ namespace Bunifu.UI.Winforms
                 gfx.Clear(Color.Transparent);
                 // The inset is truncated: BorderThickness 2 * 1.6 = 3.2 → 3 px on every side.
                 Rectangle ContaineRect = new Rectangle((int)(BorderThickness * CONST), (int)(BorderThickness * CONST), Width - (int)(BorderThickness * CONST) * 2, Height - (int)(BorderThickness * CONST) * 2);
-                DrawRoundedRectangle(gfx, ContaineRect, BorderRadius, new Pen(ProgressColorLeft, 1), ProgressColorLeft);
+                using (Pen pen = new Pen(ProgressColorLeft, 1))
+                    DrawRoundedRectangle(gfx, ContaineRect, BorderRadius, pen, ProgressColorLeft);
 
+                progressPanel.Image?.Dispose();
                 progressPanel.Image = ProgressBox;
                 progressPanel.BackColor = Color.Transparent;
 
@@ -449,7 +455,9 @@ namespace Bunifu.UI.Winforms
 
 
 
+                ProgressBox.Dispose();
                 ProgressBox = RenreMex.ApplyGradient(this, ProgressColorLeft, ProgressColorRight, 1);
+                progressPanel.Image?.Dispose();
                 progressPanel.Image = RoundCorners(new Size(this.Width - (progressPanel.Left * 2), progressPanel.Height - BorderThickness), ProgressBox, BorderRadius, Color.Transparent);
                 progressPanel.BackColor = Color.Transparent;
                 ProgressBox.Dispose();
@@ -463,8 +471,10 @@ namespace Bunifu.UI.Winforms
                 gfx.SmoothingMode = SmoothingMode.HighQuality;
                 gfx.Clear(Color.Transparent);
                 Rectangle ContaineRect = new Rectangle((int)(BorderThickness * CONST), (int)(BorderThickness * CONST), Width - (int)(BorderThickness * CONST) * 2, Height - (int)(BorderThickness * CONST) * 2);
-                DrawRoundedRectangle(gfx, ContaineRect, BorderRadius, new Pen(ProgressColorLeft, 1), ProgressColorLeft);
+                using (Pen pen = new Pen(ProgressColorLeft, 1))
+                    DrawRoundedRectangle(gfx, ContaineRect, BorderRadius, pen, ProgressColorLeft);
 
+                progressPanel.Image?.Dispose();
                 progressPanel.Image = ProgressBox;
                 progressPanel.BackColor = Color.Transparent;
             }
@@ -485,7 +495,9 @@ namespace Bunifu.UI.Winforms
                 // The pen is centred on the path, so insetting by BorderThickness keeps the stroke
                 // inside the bitmap.
                 Rectangle ContaineRect = new Rectangle(BorderThickness, BorderThickness, Width - (BorderThickness) * 2, Height - (BorderThickness) * 2);
-                DrawRoundedRectangle(gfx, ContaineRect, BorderRadius, new Pen(BorderColor, (float)BorderThickness), ProgressBackColor);
+                using (Pen pen = new Pen(BorderColor, (float)BorderThickness))
+                    DrawRoundedRectangle(gfx, ContaineRect, BorderRadius, pen, ProgressBackColor);
+                this.BackgroundImage?.Dispose();
                 this.BackgroundImage = bg;
                 gfx.Dispose();
             }

@@ -56,8 +56,7 @@ namespace Bunifu.UI.WinForms
                 if (value)
                 {
                     // Siblings are cleared before _checked is assigned because Reset also clears
-                    // this control; the reverse order would leave it unchecked. Reset only acts in
-                    // the designer, while at run time clicks go through checkControl.
+                    // this control; the reverse order would leave it unchecked.
                     Reset();
                 }   
                 _checked = value;
@@ -181,17 +180,13 @@ namespace Bunifu.UI.WinForms
         {
             try
             {
-                if (DesignMode)
+                // ParentControl is null until ParentChanged fires; the exception is caught and
+                // nothing is cleared. Setting false never calls Reset, so this does not recurse.
+                foreach (Control control in ParentControl.Controls)
                 {
-                    // ParentControl is null until ParentChanged fires; the exception is caught and
-                    // nothing is cleared. Setting false never calls Reset, so this does not
-                    // recurse.
-                    foreach (Control control in ParentControl.Controls)
-                    {
-                        if (control.GetType() == typeof(BrataLio))
-                        { 
-                            ((BrataLio)control).Checked = false;
-                        }
+                    if (control.GetType() == typeof(BrataLio))
+                    { 
+                        ((BrataLio)control).Checked = false;
                     }
                 }
             }
@@ -216,10 +211,11 @@ namespace Bunifu.UI.WinForms
 
         private void BrataLio_ParentChanged(object sender, EventArgs e)
         {
-            // sender is this control, so adding it to a container checks it and clears its
-            // siblings.
+            // A control added to a container already checked clears its siblings; one added
+            // unchecked leaves them as they are.
             ParentControl = this.Parent;
-            checkControl(sender);
+            if (Checked)
+                checkControl(sender);
         }
 
         private System.ComponentModel.IContainer components;

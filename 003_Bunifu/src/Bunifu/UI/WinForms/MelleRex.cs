@@ -56,7 +56,7 @@ namespace Bunifu.UI.WinForms
         {
             DesignerActionListCollection actionLists;
 
-            private BunifuDesigner()
+            public BunifuDesigner()
             {
                 this.AutoResizeHandles = true;
             }
@@ -424,7 +424,8 @@ namespace Bunifu.UI.WinForms
         // Draws the group box.
         private void DrawGroupBox()
         {
-            DrawGroupBox(CreateGraphics());
+            using (Graphics graphics = CreateGraphics())
+                DrawGroupBox(graphics);
         }
 
         // Draws the group box.
@@ -432,11 +433,11 @@ namespace Bunifu.UI.WinForms
         {
             try
             {
-                Brush textBrush = new SolidBrush(this.ForeColor);
+                using Brush textBrush = new SolidBrush(this.ForeColor);
                 SizeF textSize = graphics.MeasureString(this.Text, this.Font);
-                Brush backgroundBrush = new SolidBrush(this.BackColor);
-                Brush borderBrush = new SolidBrush(this.BorderColor);
-                Pen borderPen = new Pen(borderBrush, _borderThickness);
+                using Brush backgroundBrush = new SolidBrush(this.BackColor);
+                using Brush borderBrush = new SolidBrush(this.BorderColor);
+                using Pen borderPen = new Pen(borderBrush, _borderThickness);
                 DashStyle lineDashStyle = DashStyle.Solid;
                 Rectangle borderRect = new Rectangle(this.ClientRectangle.X, this.ClientRectangle.Y + (int)(textSize.Height / 2), this.ClientRectangle.Width - (_borderThickness + 1), this.ClientRectangle.Height - (int)(textSize.Height / 2) - 1);
 
