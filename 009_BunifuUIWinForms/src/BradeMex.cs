@@ -12,6 +12,7 @@ using Bunifu.Licensing;
 using Bunifu.Licensing.Options;
 using Bunifu.Licensing.LicenseProviders;
 using System.Linq;
+using Utilities.MeldaTo;
 
 namespace Bunifu.UI.WinForms
 {
@@ -290,9 +291,14 @@ namespace Bunifu.UI.WinForms
                     else if (_angle == 90f)
                         graphics.DrawLine(borderPen, new Point(this.Width / 2, 0), new Point(this.Width / 2, this.Height));
                     else
+                    {
+                        // Any other angle turns the horizontal line about the control's centre.
+                        graphics.Rotate(_angle, this.Width, this.Height);
                         graphics.DrawLine(borderPen, new Point(0, this.Height / 2), new Point(this.Width, this.Height / 2));
+                    }
                     break;
                 case Shapes.Polygon:
+                    path.Dispose();
                     path = DrawPolygon(Sides, this.ClientRectangle, graphics);
                     break;
             }
@@ -316,6 +322,7 @@ namespace Bunifu.UI.WinForms
             borderPen.Dispose();
             brush.Dispose();
             borderBrush.Dispose();
+            path.Dispose();
         }
 
         private protected System.Drawing.Drawing2D.GraphicsPath DrawPolygon(int sides, Rectangle bounds, Graphics graphics)
@@ -400,7 +407,7 @@ namespace Bunifu.UI.WinForms
         {
             private DesignerActionListCollection actionLists;
 
-            BunifuDesigner()
+            public BunifuDesigner()
             {
                 AutoResizeHandles = true;
             }

@@ -32,7 +32,7 @@ namespace Bunifu.UI.WinForms
         [PermissionSet(SecurityAction.Demand, Name = "FullTrust")]
         public class BunifuDesigner : ControlDesigner
         {
-            BunifuDesigner()
+            public BunifuDesigner()
             {
                 AutoResizeHandles = true;
             }
@@ -531,6 +531,9 @@ namespace Bunifu.UI.WinForms
             uncheckedFore.Dispose();
             togglecolor.Dispose();
             backcolor.Dispose();
+            borderColorChecked.Dispose();
+            borderColorUnchecked.Dispose();
+            path.Dispose();
         }
 
         void OnMouseDown(Object sender, MouseEventArgs e)

@@ -38,6 +38,7 @@ namespace Bunifu.UI.WinForms
         private Color _borderColor;
         private Color _backColorSaved;
         private Color _borderColorSaved;
+        private DateTime _leaveTransitionEnds;
 
         private Padding _imageMargin;
         private UserControlStyles _style;
@@ -361,11 +362,11 @@ namespace Bunifu.UI.WinForms
                 if (style == UserControlStyles.Round)
                 {
                     graphicsPath.AddEllipse(DrawingRectangle.X + borderThickness, DrawingRectangle.Y + borderThickness, DrawingRectangle.Width - borderThickness - 1, DrawingRectangle.Height - borderThickness - 1);
-                    rectangle = new Rectangle(new Point(DrawingRectangle.X + ImageMargin.Left + num1 + borderThickness, DrawingRectangle.Y + ImageMargin.Top + borderThickness + num1), new Size(DrawingRectangle.Width - borderThickness - (num1 * 2 + ImageMargin.Right), DrawingRectangle.Height - borderThickness - num1 * 2 + ImageMargin.Bottom));
+                    rectangle = new Rectangle(new Point(DrawingRectangle.X + ImageMargin.Left + num1 + borderThickness, DrawingRectangle.Y + ImageMargin.Top + borderThickness + num1), new Size(DrawingRectangle.Width - borderThickness - (num1 * 2 + ImageMargin.Right), DrawingRectangle.Height - borderThickness - num1 * 2 - ImageMargin.Bottom));
                 }
                 else
                 {
-                    rectangle = new Rectangle(new Point(DrawingRectangle.X + ImageMargin.Left + borderThickness, DrawingRectangle.Y + ImageMargin.Top + borderThickness), new Size(DrawingRectangle.Width - borderThickness * 2 + ImageMargin.Right, DrawingRectangle.Height - borderThickness * 2 + ImageMargin.Bottom));
+                    rectangle = new Rectangle(new Point(DrawingRectangle.X + ImageMargin.Left + borderThickness, DrawingRectangle.Y + ImageMargin.Top + borderThickness), new Size(DrawingRectangle.Width - borderThickness * 2 - ImageMargin.Right, DrawingRectangle.Height - borderThickness * 2 - ImageMargin.Bottom));
                     if (radius > 1)
                     {
                         graphicsPath.AddArc(DrawingRectangle.X, DrawingRectangle.Y, radius, radius, 180f, 90f);
@@ -484,8 +485,13 @@ namespace Bunifu.UI.WinForms
         protected override void OnMouseEnter(EventArgs e)
         {
             base.OnMouseEnter(e);
-            _backColorSaved = BackgroundColor;
-            _borderColorSaved = BorderColor;
+            // While the leave transition still runs, the colours are on their way back to the
+            // saved ones, which stay.
+            if (DateTime.Now >= _leaveTransitionEnds)
+            {
+                _backColorSaved = BackgroundColor;
+                _borderColorSaved = BorderColor;
+            }
 
             bool allowMouseEffects = AllowMouseEffects;
             if (allowMouseEffects)
@@ -520,6 +526,7 @@ namespace Bunifu.UI.WinForms
         protected override void OnMouseLeave(EventArgs e)
         {
             base.OnMouseLeave(e);
+            _leaveTransitionEnds = DateTime.Now.AddMilliseconds(AnimationSpeed);
             bool allowMouseEffects = AllowMouseEffects;
             if (allowMouseEffects)
             {
@@ -650,7 +657,7 @@ namespace Bunifu.UI.WinForms
         {
             private DesignerVerbCollection _verbs;
             private DesignerActionListCollection _actionLists;
-            private BunifuDesigner()
+            public BunifuDesigner()
             {
                 base.AutoResizeHandles = true;
             }

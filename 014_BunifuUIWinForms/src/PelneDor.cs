@@ -157,6 +157,7 @@ namespace Bunifu.UI.WinForms
                     new Point(this.ClientRectangle.X + _borderThickness, this.ClientRectangle.Y + _borderThickness), 
                     new Size(this.ClientRectangle.Width - _borderThickness * 2, this.ClientRectangle.Height - _borderThickness * 2));
                 
+                path.Dispose();
                 path = RoundRectangle(rectangle, _borderRadius);
 
                 Bitmap bitmap = new Bitmap(this.Width, this.Height);
@@ -215,7 +216,9 @@ namespace Bunifu.UI.WinForms
                     }
                 }
                 path.CloseAllFigures();
+                path.Dispose();
                 
+                this.BackgroundImage?.Dispose();
                 this.BackgroundImage = bitmap;
                 this.BackgroundImageLayout = ImageLayout.Stretch;
             }
@@ -312,7 +315,7 @@ namespace Bunifu.UI.WinForms
         {
             private DesignerActionListCollection actionLists;
 
-            private BunifuDesigner()
+            public BunifuDesigner()
             {
                 this.AutoResizeHandles = true;
             }
