@@ -45,8 +45,10 @@ namespace Tests
         {
             WithForm(form =>
             {
-                string text = Query(form, "SNMPv2c", AgentPort, "SysName", "SysUpTime", "SysServices", "SysObjectID");
+                string text = Query(form, "SNMPv2c", AgentPort, "SysName", "SysUpTime", "SysServices", "SysObjectID", "IfDescr");
                 Assert.Contains("SysName             : test-agent" + NewLine, text);
+                // The interface entries read the first interface's row, the loopback one here.
+                Assert.Contains("IfDescr             : lo" + NewLine, text);
                 Assert.Matches(@"SysUpTime           : \d+ ticks \(\d\d:\d\d:\d\d", text);
                 Assert.Contains("SysServices         : 72" + NewLine, text);
                 Assert.Matches(@"SysObjectID         : 1\.3\.6\.1\.4\.1\.8072\.3\.2\.\d+" + NewLine, text);
@@ -75,7 +77,11 @@ namespace Tests
             WithForm(form =>
             {
                 // SNMPv1 answers a column identifier without a row index with noSuchName.
-                Assert.Contains("IfDescr             : No response or SNMP error" + NewLine, Query(form, "SNMPv1", AgentPort, "IfDescr"));
+                CheckedListBox list = Ui.Field<CheckedListBox>(form, "checkedListBoxOID");
+                Ui.Field<TextBox>(form, "textBoxCustomOID").Text = "1.3.6.1.2.1.2.2.1.2";
+                Ui.Field<Button>(form, "buttonAddCustom").PerformClick();
+                string column = (string)list.Items[list.Items.Count - 1];
+                Assert.Contains(column.PadRight(20) + ": No response or SNMP error" + NewLine, Query(form, "SNMPv1", AgentPort, column));
                 string v3 = Query(form, "SNMPv3", AgentPort, "SysName", "SysLocation");
                 Assert.Matches("SysName             : Error - .+" + NewLine, v3);
                 Assert.Matches("SysLocation         : Error - .+" + NewLine, v3);

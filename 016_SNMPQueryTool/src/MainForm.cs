@@ -50,9 +50,8 @@ namespace SNMPQueryTool
 
         private void InitializeOIDs()
         {
-            // Scalar values end in ".0", while the interface entries are column identifiers with
-            // no row index, so a plain get on them may come back as an SNMP error rather than a
-            // value.
+            // Scalar values end in ".0", and the interface entries in the row index ".1" of the
+            // first interface, so a plain get reads a value for each.
             snmpOIDs = new Dictionary<string, string>
             {
                 { "SysDescr", "1.3.6.1.2.1.1.1.0" },
@@ -63,14 +62,14 @@ namespace SNMPQueryTool
                 { "SysServices", "1.3.6.1.2.1.1.7.0" },
                 { "SysObjectID", "1.3.6.1.2.1.1.2.0" },
                 { "IfNumber", "1.3.6.1.2.1.2.1.0" },
-                { "IfDescr", "1.3.6.1.2.1.2.2.1.2" },
-                { "IfType", "1.3.6.1.2.1.2.2.1.3" },
-                { "IfMtu", "1.3.6.1.2.1.2.2.1.4" },
-                { "IfSpeed", "1.3.6.1.2.1.2.2.1.5" },
-                { "IfPhysAddress", "1.3.6.1.2.1.2.2.1.6" },
-                { "IfAdminStatus", "1.3.6.1.2.1.2.2.1.7" },
-                { "IfOperStatus", "1.3.6.1.2.1.2.2.1.8" },
-                { "IfLastChange", "1.3.6.1.2.1.2.2.1.9" }
+                { "IfDescr", "1.3.6.1.2.1.2.2.1.2.1" },
+                { "IfType", "1.3.6.1.2.1.2.2.1.3.1" },
+                { "IfMtu", "1.3.6.1.2.1.2.2.1.4.1" },
+                { "IfSpeed", "1.3.6.1.2.1.2.2.1.5.1" },
+                { "IfPhysAddress", "1.3.6.1.2.1.2.2.1.6.1" },
+                { "IfAdminStatus", "1.3.6.1.2.1.2.2.1.7.1" },
+                { "IfOperStatus", "1.3.6.1.2.1.2.2.1.8.1" },
+                { "IfLastChange", "1.3.6.1.2.1.2.2.1.9.1" }
             };
         }
 
@@ -246,6 +245,8 @@ namespace SNMPQueryTool
             textBoxResult.ReadOnly = true;
             textBoxResult.Font = new Font("Consolas", 9);
             rightPanel.Controls.Add(textBoxResult);
+            // Docking lays out the front control last, so the box fills what the label leaves.
+            textBoxResult.BringToFront();
         }
 
         // --- Event Handlers ---
