@@ -139,11 +139,11 @@ namespace Tests
         }
 
         [Fact]
-        public void ADownloadShowsItsProgressArrivesWholeAndItsWindowClosesFiveSecondsAfter()
+        public void EachDownloadShowsItsProgressArrivesWholeAndItsWindowClosesFiveSecondsAfter()
         {
             byte[] body = new byte[3500000];
             new Random(7).NextBytes(body);
-            string name = "report-" + Guid.NewGuid().ToString("N") + ".bin";
+            string name = "report-" + Guid.NewGuid().ToString("N") + ".bin", second = "more-" + name;
             try
             {
                 using (var server = new PageServer())
@@ -165,6 +165,21 @@ namespace Tests
                             Assert.Equal(body, File.ReadAllBytes(Downloaded(name)));
                             Ui.WaitFor(() => window.IsDisposed, 10);
                             Assert.InRange((DateTime.UtcNow - completed.Value).TotalSeconds, 4.5, 7);
+
+                            // A second download in the same tab, sent without a length, gets a
+                            // window of its own.
+                            server.Routes["/more"] = response =>
+                            {
+                                response.AddHeader("Content-Disposition", "attachment; filename=\"" + second + "\"");
+                                response.ContentType = "application/octet-stream";
+                                response.SendChunked = true;
+                                response.OutputStream.Write(body, 0, body.Length);
+                            };
+                            completed = null;
+                            browser.chromeBrowser.Load(server.Root + "more");
+                            Ui.WaitFor(() => completed != null);
+                            Assert.True(handler.downloadProgress.Visible);
+                            Assert.Equal(body, File.ReadAllBytes(Downloaded(second)));
                         }
                     });
                 }
@@ -172,6 +187,7 @@ namespace Tests
             finally
             {
                 File.Delete(Downloaded(name));
+                File.Delete(Downloaded(second));
             }
         }
 

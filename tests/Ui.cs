@@ -21,6 +21,8 @@ namespace Tests
 
         static Ui()
         {
+            // Window code touched from another thread fails, as it does on Windows.
+            Control.CheckForIllegalCrossThreadCalls = true;
             var thread = new Thread(() =>
             {
                 SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());

@@ -47,15 +47,23 @@ namespace CefSharp
         bool OnTooltipChanged(IWebBrowser chromiumWebBrowser, ref string text);
     }
 
+    /// <summary>
+    /// A snapshot of the download: each callback gets a copy of its own, so a change to it
+    /// reaches nothing.
+    /// </summary>
     public class DownloadItem
     {
         public string SuggestedFileName { get; set; }
         public string FullPath { get; set; }
         public long ReceivedBytes { get; set; }
+        /// <summary>0 while the size is unknown.</summary>
         public long TotalBytes { get; set; }
+        /// <summary>-1 while the size is unknown.</summary>
         public int PercentComplete { get; set; }
         public bool IsComplete { get; set; }
         public bool IsCancelled { get; set; }
+
+        internal DownloadItem Copy() => (DownloadItem)MemberwiseClone();
     }
 
     public interface IBeforeDownloadCallback : IDisposable
@@ -66,6 +74,7 @@ namespace CefSharp
 
     public interface IDownloadItemCallback
     {
+        void Cancel();
     }
 
     public interface IDownloadHandler

@@ -57,7 +57,8 @@ namespace BelreRix
 
         /// <summary>
         /// Only the first reported URL is tried. Any failure, including a non-icon image, falls
-        /// back to the site's favicon.ico and then to the form's built-in icon.
+        /// back to the site's favicon.ico and then to the form's built-in icon. The engine calls
+        /// this on its own thread, so the form and its tab are changed on the form's thread.
         /// </summary>
         public void OnFaviconUrlChange(IWebBrowser chromiumWebBrowser, IBrowser browser, IList<string> urls)
         {
@@ -68,12 +69,14 @@ namespace BelreRix
                 {
                     WebClient client = new WebClient();
                     Byte[] array = client.DownloadData(urls[0]);
+                    this.frmref.Invoke(new Action(() => {
                     this.frmref.Icon = BytesToIcon(array);
                     this.frmref.Update();
                     // Single throws unless exactly one tab holds this form, so a missing or
                     // duplicated tab also triggers the fallback.
                     this.frmref.ParentTabs.UpdateThumbnailPreviewIcon((from t in this.frmref.ParentTabs.Tabs where t.Content == this.frmref select t).Single(), null);
                     this.frmref.ParentTabs.RedrawTabs();
+                    }));
                 }
             }
             catch (Exception)
@@ -84,10 +87,12 @@ namespace BelreRix
                     WebClient client = new WebClient();
                     Uri result = new Uri(chromiumWebBrowser.Address);
                     Byte[] array = client.DownloadData(result.GetLeftPart(UriPartial.Authority) + "/favicon.ico");
+                    this.frmref.Invoke(new Action(() => {
                     this.frmref.Icon = BytesToIcon(array);
                     this.frmref.Update();
                     this.frmref.ParentTabs.UpdateThumbnailPreviewIcon((from t in this.frmref.ParentTabs.Tabs where t.Content == this.frmref select t).Single(), null);
                     this.frmref.ParentTabs.RedrawTabs();
+                    }));
                 }
                 catch(Exception)
                 {
@@ -95,10 +100,19 @@ namespace BelreRix
                     System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmBrowser));
                     // Reads the icon stored in the form's resources under the designer key for the
                     // form itself.
+                    this.frmref.Invoke(new Action(() => {
                     this.frmref.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
                     this.frmref.Update();
-                    this.frmref.ParentTabs.UpdateThumbnailPreviewIcon((from t in this.frmref.ParentTabs.Tabs where t.Content == this.frmref select t).Single(), null);
-                    this.frmref.ParentTabs.RedrawTabs();
+                    try
+                    {
+                        this.frmref.ParentTabs.UpdateThumbnailPreviewIcon((from t in this.frmref.ParentTabs.Tabs where t.Content == this.frmref select t).Single(), null);
+                        this.frmref.ParentTabs.RedrawTabs();
+                    }
+                    catch (Exception)
+                    {
+                        // No single tab holds this form, so there is no tab to redraw.
+                    }
+                    }));
                 }
             }
         }

@@ -9,7 +9,8 @@ using WebBrowser;
 namespace BelreRix
 {
     /// <summary>
-    /// Shows one progress form per handler and closes it a few seconds after the download ends.
+    /// Shows one progress form at a time, a new one once the last was closed, and closes it a
+    /// few seconds after the download ends.
     /// </summary>
     public class DownloadHandler : CefSharp.IDownloadHandler
     {
@@ -18,6 +19,7 @@ namespace BelreRix
         public DownloadProgress downloadProgress = new DownloadProgress();
         public frmBrowser frmref;
         public DownloadItem downloadItem;
+        public IDownloadItemCallback downloadItemCallback;
         public System.Threading.Timer fivesecondtimer;
 
         public DownloadHandler(frmBrowser frm)
@@ -33,6 +35,8 @@ namespace BelreRix
             try
             {
                 this.frmref.Invoke(new Action(() => {
+                if (this.downloadProgress.IsDisposed)
+                    this.downloadProgress = new DownloadProgress();
                 this.downloadProgress.Show();
                 // Runs on the UI thread because download callbacks arrive on another thread; the
                 // wait ends quietly if the browser form is already disposed.
@@ -58,21 +62,24 @@ namespace BelreRix
 
         private void DownloadProgress_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing the progress window marks the last stored item as cancelled.
+            // Closing the progress window cancels the download through the engine's callback; the
+            // stored item is only a copy of its state, marked as cancelled.
             this.downloadItem.IsCancelled = true;
+            this.downloadItemCallback?.Cancel();
         }
 
         public void OnDownloadUpdated(IWebBrowser chromiumWebBrowser, IBrowser browser, DownloadItem downloadItem, IDownloadItemCallback callback)
         {
             this.OnDownloadUpdatedFired?.Invoke(this, downloadItem);
+            this.downloadItemCallback = callback;
             if (downloadItem.IsComplete)
             {
-                // Due time and period are both 5000 ms, so the close is first tried five seconds
-                // after completion and then again every five seconds.
-                this.fivesecondtimer = new System.Threading.Timer(tcallback, null, 5000, 5000);
+                // The close is tried once, five seconds after completion.
+                this.fivesecondtimer = new System.Threading.Timer(tcallback, null, 5000, Timeout.Infinite);
             }
             this.frmref.Invoke(new Action(() => {
-            this.downloadProgress.ProgressBar1.Value = downloadItem.PercentComplete;
+            // The engine reports -1 while the size is unknown; the bar then stays empty.
+            this.downloadProgress.ProgressBar1.Value = Math.Max(0, downloadItem.PercentComplete);
             // 1048576 bytes is one MiB; integer division shows 3,500,000 bytes as 3MB.
             this.downloadProgress.ProgressPrecentage.Text = downloadItem.PercentComplete.ToString() + "%  " + (downloadItem.ReceivedBytes / 1048576) + "MB" + " / " + (downloadItem.TotalBytes / 1048576) + "MB";
             this.downloadProgress.ProgressFileName.Text = Path.GetFileName(downloadItem.FullPath);

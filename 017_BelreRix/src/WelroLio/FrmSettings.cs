@@ -127,8 +127,8 @@ namespace WelroLio
             // Text
             using (var textBrush = new SolidBrush(Color.Black))
             {
-                var font = new System.Drawing.Font("Segoe UI", 9F, FontStyle.Regular);
-                var format = new StringFormat
+                using var font = new System.Drawing.Font("Segoe UI", 9F, FontStyle.Regular);
+                using var format = new StringFormat
                 {
                     Alignment = StringAlignment.Center,
                     LineAlignment = StringAlignment.Center

@@ -1,7 +1,7 @@
 // Plain stand-in for the CefSharp browser control: the engine is not rebuilt. It fetches the
 // address over HTTP off the UI thread and shows the page's text without rendering it, hands the
 // page's icon links to the display handler, and saves an attachment, or a response that is not
-// HTML, through the download handler.
+// HTML, through the download handler. Like the engine, it calls the handlers on its own thread.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -82,22 +82,20 @@ namespace CefSharp.WinForms
                 .ToList();
             if (icons.Count == 0)
                 icons.Add(new Uri(response.ResponseUri, "/favicon.ico").AbsoluteUri);
-            OnUiThread(() =>
-            {
-                _page.Text = html;
-                DisplayHandler?.OnFaviconUrlChange(this, null, icons);
-            });
+            OnUiThread(() => _page.Text = html);
+            DisplayHandler?.OnFaviconUrlChange(this, null, icons);
         }
 
         /// <summary>
         /// Runs on the loading thread: the handler decides the path, then the body arrives in
-        /// chunks, each reported, until it ends or the item is cancelled.
+        /// chunks, each reported, until it ends or the handler cancels it through the callback.
         /// </summary>
         private void Download(WebResponse response, string suggestedFileName)
         {
-            var item = new DownloadItem { SuggestedFileName = suggestedFileName, TotalBytes = response.ContentLength };
+            var item = new DownloadItem { SuggestedFileName = suggestedFileName, TotalBytes = Math.Max(0, response.ContentLength) };
             var callback = new BeforeDownloadCallback();
-            DownloadHandler?.OnBeforeDownload(this, null, item, callback);
+            var control = new DownloadItemCallback();
+            DownloadHandler?.OnBeforeDownload(this, null, item.Copy(), callback);
             using (response)
             {
                 if (callback.Path == null)
@@ -109,22 +107,22 @@ namespace CefSharp.WinForms
                 {
                     byte[] buffer = new byte[65536];
                     int read;
-                    while (!item.IsCancelled && (read = source.Read(buffer, 0, buffer.Length)) > 0)
+                    while (!control.IsCancelled && (read = source.Read(buffer, 0, buffer.Length)) > 0)
                     {
                         target.Write(buffer, 0, read);
                         item.ReceivedBytes += read;
-                        item.PercentComplete = item.TotalBytes > 0 ? (int)(item.ReceivedBytes * 100 / item.TotalBytes) : 0;
-                        DownloadHandler.OnDownloadUpdated(this, null, item, null);
+                        item.PercentComplete = item.TotalBytes > 0 ? (int)(item.ReceivedBytes * 100 / item.TotalBytes) : -1;
+                        DownloadHandler.OnDownloadUpdated(this, null, item.Copy(), control);
                     }
                 }
             }
-            if (item.IsCancelled)
+            if (control.IsCancelled)
             {
                 File.Delete(item.FullPath);
                 return;
             }
             item.IsComplete = true;
-            DownloadHandler.OnDownloadUpdated(this, null, item, null);
+            DownloadHandler.OnDownloadUpdated(this, null, item.Copy(), control);
         }
 
         private void OnUiThread(Action action)
@@ -137,6 +135,13 @@ namespace CefSharp.WinForms
             {
                 // The control was closed while the page loaded.
             }
+        }
+
+        private class DownloadItemCallback : IDownloadItemCallback
+        {
+            public volatile bool IsCancelled;
+
+            public void Cancel() => IsCancelled = true;
         }
 
         private class BeforeDownloadCallback : IBeforeDownloadCallback
