@@ -31,6 +31,17 @@ namespace Tests
             return results.Text;
         }
 
+        /// <summary>
+        /// Adds the OID through the Custom OID box and returns the key it is listed under.
+        /// </summary>
+        private static string AddCustom(MainForm form, string oid)
+        {
+            CheckedListBox list = Ui.Field<CheckedListBox>(form, "checkedListBoxOID");
+            Ui.Field<TextBox>(form, "textBoxCustomOID").Text = oid;
+            Ui.Field<Button>(form, "buttonAddCustom").PerformClick();
+            return (string)list.Items[list.Items.Count - 1];
+        }
+
         private static void WithForm(Action<MainForm> body) => Ui.Run(() =>
         {
             using (var form = new MainForm())
@@ -61,10 +72,7 @@ namespace Tests
         {
             WithForm(form =>
             {
-                CheckedListBox list = Ui.Field<CheckedListBox>(form, "checkedListBoxOID");
-                Ui.Field<TextBox>(form, "textBoxCustomOID").Text = " 1.3.6.1.2.1.1.6.0 ";
-                Ui.Field<Button>(form, "buttonAddCustom").PerformClick();
-                string key = (string)list.Items[list.Items.Count - 1];
+                string key = AddCustom(form, " 1.3.6.1.2.1.1.6.0 ");
                 Assert.Matches("^Custom_[0-9a-f]{8}$", key);
                 Assert.Equal("", Ui.Field<TextBox>(form, "textBoxCustomOID").Text);
                 Assert.Contains(key.PadRight(20) + ": lab-rack-7" + NewLine, Query(form, "SNMPv2c", AgentPort, key));
@@ -77,10 +85,7 @@ namespace Tests
             WithForm(form =>
             {
                 // SNMPv1 answers a column identifier without a row index with noSuchName.
-                CheckedListBox list = Ui.Field<CheckedListBox>(form, "checkedListBoxOID");
-                Ui.Field<TextBox>(form, "textBoxCustomOID").Text = "1.3.6.1.2.1.2.2.1.2";
-                Ui.Field<Button>(form, "buttonAddCustom").PerformClick();
-                string column = (string)list.Items[list.Items.Count - 1];
+                string column = AddCustom(form, "1.3.6.1.2.1.2.2.1.2");
                 Assert.Contains(column.PadRight(20) + ": No response or SNMP error" + NewLine, Query(form, "SNMPv1", AgentPort, column));
                 string v3 = Query(form, "SNMPv3", AgentPort, "SysName", "SysLocation");
                 Assert.Matches("SysName             : Error - .+" + NewLine, v3);
