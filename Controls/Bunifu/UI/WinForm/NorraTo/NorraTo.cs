@@ -41,11 +41,11 @@ namespace Bunifu.UI.WinForm.NorraTo
         // SHADOW DEPTH ***
         #region Shadow settings
 
-        bool _ShaddowTopLeftVisible;
+        bool _shadowTopLeftVisible;
         public bool ShadowTopLeftVisible
         {
-            get { return _ShaddowTopLeftVisible; }
-            set { _ShaddowTopLeftVisible = value; Refresh(); }
+            get { return _shadowTopLeftVisible; }
+            set { _shadowTopLeftVisible = value; Refresh(); }
         }
 
         /// <summary>
@@ -93,32 +93,30 @@ namespace Bunifu.UI.WinForm.NorraTo
 
             Graphics graph = e.Graphics;
 
-            // Brush names do not match their images: this one tiles shadowRight for the right
-            // edge, and the "left" brushes below tile shadowLeft and shadowUp.
-            TextureBrush shadDownRight = new TextureBrush(shadowRight, System.Drawing.Drawing2D.WrapMode.Tile);
+            TextureBrush shadRight = new TextureBrush(shadowRight, System.Drawing.Drawing2D.WrapMode.Tile);
             TextureBrush shadDown = new TextureBrush(shadowDown, System.Drawing.Drawing2D.WrapMode.Tile);
-            TextureBrush shadDownLeft = new TextureBrush(shadowLeft, System.Drawing.Drawing2D.WrapMode.Tile);
-            TextureBrush shadUpLeft = new TextureBrush(shadowUp, System.Drawing.Drawing2D.WrapMode.Tile);
+            TextureBrush shadLeft = new TextureBrush(shadowLeft, System.Drawing.Drawing2D.WrapMode.Tile);
+            TextureBrush shadUp = new TextureBrush(shadowUp, System.Drawing.Drawing2D.WrapMode.Tile);
             // Texture tiles are anchored at the control origin, so each brush is shifted to the
             // edge it fills so the shadow strip starts on a tile boundary.
             shadDown.TranslateTransform(0, Height - shadowSize);
-            shadDownRight.TranslateTransform(Width - shadowSize, 0);
+            shadRight.TranslateTransform(Width - shadowSize, 0);
             if (ShadowTopLeftVisible == true)
             {
-                shadUpLeft.TranslateTransform(0, shadowSize);
-                shadDownLeft.TranslateTransform(shadowSize, 0);
+                shadUp.TranslateTransform(0, shadowSize);
+                shadLeft.TranslateTransform(shadowSize, 0);
             }
 
 
 
             //Some Calculation For Shadow Placing ***
-            int ShadowUpLeftMargin = 1;
+            int marginFactor = 1;
             Color borderColor = BorderColor;
             if (ShadowTopLeftVisible == true)
             {
                 // Doubling the margin pushes the top and left strips and the corner images further
                 // from the edge than the plain right and bottom offsets.
-                ShadowUpLeftMargin = 2;
+                marginFactor = 2;
                 // With the top-left shadow on, this paint draws no border; BorderColor keeps its
                 // value for when the option is turned off.
                 borderColor = Color.Transparent;
@@ -130,27 +128,27 @@ namespace Bunifu.UI.WinForm.NorraTo
                             Width - (shadowSize * 2 + shadowMargin), shadowSize);
             // With the top-left shadow on, the multiplier is 2, so the offset is 5 + 4 = 9 and the
             // width is Width - 14.
-            Rectangle ShadowUpRectangle = new Rectangle(shadowSize + (shadowMargin * ShadowUpLeftMargin),
-                            shadowSize, Width - (shadowSize * 2 + (shadowMargin * ShadowUpLeftMargin)),
+            Rectangle ShadowUpRectangle = new Rectangle(shadowSize + (shadowMargin * marginFactor),
+                            shadowSize, Width - (shadowSize * 2 + (shadowMargin * marginFactor)),
                             shadowSize);
 
-            Rectangle ShadowRightRectangle = new Rectangle(Width - shadowSize, shadowSize + (shadowMargin * ShadowUpLeftMargin),
-                            shadowSize, Height - (shadowSize * 2 + (shadowMargin * ShadowUpLeftMargin)));
-            Rectangle ShadowLeftRectangle = new Rectangle(shadowSize, shadowSize + (shadowMargin * ShadowUpLeftMargin),
-                            shadowSize, Height - (shadowSize * 2 + (shadowMargin * ShadowUpLeftMargin)));
+            Rectangle ShadowRightRectangle = new Rectangle(Width - shadowSize, shadowSize + (shadowMargin * marginFactor),
+                            shadowSize, Height - (shadowSize * 2 + (shadowMargin * marginFactor)));
+            Rectangle ShadowLeftRectangle = new Rectangle(shadowSize, shadowSize + (shadowMargin * marginFactor),
+                            shadowSize, Height - (shadowSize * 2 + (shadowMargin * marginFactor)));
 
             graph.FillRectangle(shadDown, ShadowDownRectangle);
-            graph.FillRectangle(shadDownRight, ShadowRightRectangle);
+            graph.FillRectangle(shadRight, ShadowRightRectangle);
             if (ShadowTopLeftVisible == true)
             {
-                graph.FillRectangle(shadUpLeft, ShadowUpRectangle);
-                graph.FillRectangle(shadDownLeft, ShadowLeftRectangle);
-                graph.DrawImage(shadowTopLeft, new Rectangle(shadowSize, shadowMargin * ShadowUpLeftMargin, shadowSize, shadowSize));
+                graph.FillRectangle(shadUp, ShadowUpRectangle);
+                graph.FillRectangle(shadLeft, ShadowLeftRectangle);
+                graph.DrawImage(shadowTopLeft, new Rectangle(shadowSize, shadowMargin * marginFactor, shadowSize, shadowSize));
             }
             // Corners are drawn after the strips so they sit on top of the strip ends.
-            graph.DrawImage(shadowTopRight, new Rectangle(Width - shadowSize, shadowMargin * ShadowUpLeftMargin, shadowSize, shadowSize));
+            graph.DrawImage(shadowTopRight, new Rectangle(Width - shadowSize, shadowMargin * marginFactor, shadowSize, shadowSize));
             graph.DrawImage(shadowDownRight, new Rectangle(Width - shadowSize, Height - shadowSize, shadowSize, shadowSize));
-            graph.DrawImage(shadowDownLeft, new Rectangle(shadowMargin * ShadowUpLeftMargin, Height - shadowSize, shadowSize, shadowSize));
+            graph.DrawImage(shadowDownLeft, new Rectangle(shadowMargin * marginFactor, Height - shadowSize, shadowSize, shadowSize));
 
             //Some Calculation For MainPanel Placing ***
             // With the top-left shadow on, the panel starts below and right of its strips, which
@@ -158,8 +156,7 @@ namespace Bunifu.UI.WinForm.NorraTo
             int panelOffset = ShadowTopLeftVisible ? shadowSize * 2 : 1;
             Rectangle rectangleHolder = new Rectangle(panelOffset, panelOffset, Width - (shadowSize + 1 + panelOffset), Height - (shadowSize + 1 + panelOffset));
 
-            Color color = PanelColor;
-            SolidBrush sBrush = new SolidBrush(color);
+            SolidBrush sBrush = new SolidBrush(PanelColor);
             graph.FillRectangle(sBrush, rectangleHolder);
 
             Pen pen = new Pen(borderColor);
@@ -168,11 +165,9 @@ namespace Bunifu.UI.WinForm.NorraTo
             sBrush.Dispose();
             pen.Dispose();
             shadDown.Dispose();
-            shadDownRight.Dispose();
-            shadUpLeft.Dispose();
-            shadDownLeft.Dispose();
-            shadDown = null;
-            shadDownRight = null;
+            shadRight.Dispose();
+            shadUp.Dispose();
+            shadLeft.Dispose();
         }
         #endregion
 
