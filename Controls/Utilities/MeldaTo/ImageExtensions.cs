@@ -29,18 +29,16 @@ namespace Utilities.MeldaTo
         }
         public static void Flip(this Graphics graphics, FlipOrientation flip, int width, int height)
         {
-            var flipType = flip;
-
-            if (flipType == FlipOrientation.Normal)
+            if (flip == FlipOrientation.Normal)
                 return;
             else
             {
-                if (flipType == FlipOrientation.Horizontal)
+                if (flip == FlipOrientation.Horizontal)
                 {
                     graphics.ScaleTransform(-1, 1);
                     graphics.TranslateTransform(-width, 0);
                 }
-                else if (flipType == FlipOrientation.Vertical)
+                else if (flip == FlipOrientation.Vertical)
                 {
                     graphics.ScaleTransform(1, -1);
                     graphics.TranslateTransform(0, -height);
@@ -56,18 +54,17 @@ namespace Utilities.MeldaTo
         }
         static RotateFlipType ToRotateFlip(this FlipOrientation flip)
         {
-            RotateFlipType RotateFlipType = RotateFlipType.RotateNoneFlipNone;
-            var flipType = flip;
-            if (flipType == FlipOrientation.Normal)
-                RotateFlipType = RotateFlipType.RotateNoneFlipNone;
+            RotateFlipType rotateFlip = RotateFlipType.RotateNoneFlipNone;
+            if (flip == FlipOrientation.Normal)
+                rotateFlip = RotateFlipType.RotateNoneFlipNone;
             else
             {
-                if (flipType == FlipOrientation.Horizontal)
-                    RotateFlipType = RotateFlipType.RotateNoneFlipX;
-                else if (flipType == FlipOrientation.Vertical)
-                    RotateFlipType = RotateFlipType.Rotate180FlipX;
+                if (flip == FlipOrientation.Horizontal)
+                    rotateFlip = RotateFlipType.RotateNoneFlipX;
+                else if (flip == FlipOrientation.Vertical)
+                    rotateFlip = RotateFlipType.Rotate180FlipX;
             }
-            return RotateFlipType;
+            return rotateFlip;
         }
     }
 }

@@ -11,8 +11,7 @@ namespace Bunifu.UI.WinForms
         {
             if (disposing)
             {
-                bool flag = components != null;
-                if (flag)
+                if (components != null)
                 {
                     components.Dispose();
                 }

@@ -43,8 +43,7 @@ namespace Utilities.BunifuControl.Extensions
 
             // The int cast truncates, so 177.5 becomes 177. Factors outside -1 to 1 push channels
             // past 0 to 255, and Color.FromArgb rejects those.
-            var colorCache = Color.FromArgb(color.A, (int)red, (int)green, (int)blue);
-            return colorCache;
+            return Color.FromArgb(color.A, (int)red, (int)green, (int)blue);
         }
     }
 }
