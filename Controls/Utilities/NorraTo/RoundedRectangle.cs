@@ -22,10 +22,10 @@ namespace Utilities.NorraTo
             int double_radius = 2 * radius;
             int bottom_up = b - radius;
             int top_down = t + radius;
-            int left_arc = r - double_radius;
+            int right_arc = r - double_radius;
             // Arcs use a bounding box of twice the radius, so the right and bottom arc boxes start
             // double_radius in from those edges.
-            int top_arc = t + h - double_radius;
+            int bottom_arc = t + h - double_radius;
             // With radius 0 every arc is skipped and the lines alone form a square-cornered
             // rectangle.
             bool radiusIsNotZero = (double_radius > 0);
@@ -52,7 +52,7 @@ namespace Utilities.NorraTo
             if (radiusIsNotZero)
             {
                 path.AddArc(
-                    left_arc,
+                    right_arc,
                     t,
                     double_radius,
                     double_radius,
@@ -68,8 +68,8 @@ namespace Utilities.NorraTo
             if (radiusIsNotZero)
             {
                 path.AddArc(
-                    left_arc,
-                    top_arc,
+                    right_arc,
+                    bottom_arc,
                     double_radius,
                     double_radius,
                     0f,
@@ -100,7 +100,7 @@ namespace Utilities.NorraTo
             {
                 path.AddArc(
                     l,
-                    top_arc,
+                    bottom_arc,
                     double_radius,
                     double_radius,
                     90f,
