@@ -25,7 +25,6 @@ namespace Bunifu.UI.WinForms
             SetStyle(ControlStyles.Selectable, true);
             SetStyle(ControlStyles.SupportsTransparentBackColor, true);
             SetStyle(ControlStyles.UserPaint, true);
-            SetStyle(ControlStyles.Selectable, true);
         }
         
         protected override void OnPaint(PaintEventArgs pe)
@@ -112,13 +111,13 @@ namespace Bunifu.UI.WinForms
         }
         #endregion
 
-        private void drawRadio(Graphics _graphics, Color _color, Color _outline)
+        private void drawRadio(Graphics graphics, Color color, Color outline)
         {
             // Height follows Width on every paint, so a Height set on its own is overwritten.
             this.Height = this.Width;
-            Pen pen = new Pen(_outline, 2);
+            Pen pen = new Pen(outline, 2);
             pen.DashCap = DashCap.Round;
-            SolidBrush brush1 = new SolidBrush(_color);
+            SolidBrush brush = new SolidBrush(color);
             // Unchecked draws a gray outline and no fill, whatever RadioColor and OutlineColor
             // hold.
             if (!Checked)
@@ -126,7 +125,7 @@ namespace Bunifu.UI.WinForms
                 try
                 {
                     pen.Color = Color.Gray;
-                    brush1.Color = Color.Transparent;
+                    brush.Color = Color.Transparent;
                 }
                 catch (Exception)
                 {
@@ -139,12 +138,12 @@ namespace Bunifu.UI.WinForms
             }
             // Leaves room for the 2px pen. For width 25 the outline is 22x22 at 0,0 and the fill
             // is 14x14 at 4,4.
-            Rectangle size = new Rectangle(0, 0, this.Width - 3, this.Height - 3);
-            Rectangle rectangle = new Rectangle(size.Location.X + 4, size.Location.Y + 4, size.Width - 8, size.Height - 8);
-            _graphics.DrawEllipse(pen, 0, 0, size.Width, size.Height);
-            _graphics.FillEllipse(brush1, rectangle);
+            Rectangle outlineRect = new Rectangle(0, 0, this.Width - 3, this.Height - 3);
+            Rectangle fillRect = new Rectangle(outlineRect.Location.X + 4, outlineRect.Location.Y + 4, outlineRect.Width - 8, outlineRect.Height - 8);
+            graphics.DrawEllipse(pen, 0, 0, outlineRect.Width, outlineRect.Height);
+            graphics.FillEllipse(brush, fillRect);
             pen.Dispose();
-            brush1.Dispose();
+            brush.Dispose();
         }
 
         private void checkControl(object sender)
