@@ -228,7 +228,6 @@ namespace Bunifu.UI.WinForms
 
             SolidBrush brush = new SolidBrush(_fillColor);
             SolidBrush borderBrush = new SolidBrush(_borderColor);
-            Pen pen = new Pen(brush, _borderThickness);
             Pen borderPen = new Pen(borderBrush, _borderThickness);
             Color targetFillColor = default(Color);
             Color targetBorderColor = default(Color);
@@ -318,7 +317,6 @@ namespace Bunifu.UI.WinForms
             }
 
 
-            pen.Dispose();
             borderPen.Dispose();
             brush.Dispose();
             borderBrush.Dispose();
@@ -344,9 +342,7 @@ namespace Bunifu.UI.WinForms
             {
                 Point center = new Point((points.Select(x1 => x1.X).Max() + points.Select(x1 => x1.X).Min()) / 2, (points.Select(x1 => x1.Y).Max() + points.Select(x1 => x1.Y).Min()) / 2);
                 graphics.TranslateTransform(center.X, center.Y);
-                do
-                    graphics.RotateTransform(Angle);
-                while (false);
+                graphics.RotateTransform(Angle);
                 graphics.TranslateTransform(-center.X, -center.Y);
             }
             path.AddPolygon(points.ToArray());
@@ -417,7 +413,7 @@ namespace Bunifu.UI.WinForms
                 get
                 {
                     var shape = (BradeMex)base.Control;
-                    var isFree = shape.Shape == BradeMex.Shapes.Circle ? true : shape.Shape == BradeMex.Shapes.Square ? true : false;
+                    var isFree = shape.Shape == BradeMex.Shapes.Circle || shape.Shape == BradeMex.Shapes.Square;
                     var selectionRules = isFree ? SelectionRules.Moveable | SelectionRules.Visible | SelectionRules.LeftSizeable | SelectionRules.RightSizeable :
                                              SelectionRules.Moveable | SelectionRules.Visible | SelectionRules.TopSizeable | SelectionRules.BottomSizeable | SelectionRules.LeftSizeable | SelectionRules.RightSizeable;
 
