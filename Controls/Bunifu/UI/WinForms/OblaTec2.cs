@@ -41,7 +41,6 @@ namespace Bunifu.UI.WinForms
             {
                 get
                 {
-                    var control = (OblaTec2)Control;
                     return SelectionRules.Moveable | SelectionRules.Visible
                         | SelectionRules.TopSizeable | SelectionRules.BottomSizeable
                         | SelectionRules.LeftSizeable | SelectionRules.RightSizeable;
@@ -455,14 +454,14 @@ namespace Bunifu.UI.WinForms
                 backgroundColor = this._checkedBackColor;
             else
                 backgroundColor = this._uncheckedBackColor;
-            var bgcolor = new SolidBrush(backgroundColor);
-            var togglecolor = new SolidBrush(_checkedSwitchColor);
-            var backcolor = new SolidBrush(_uncheckedSwitchColor);
+            var backgroundBrush = new SolidBrush(backgroundColor);
+            var checkedSwitchBrush = new SolidBrush(_checkedSwitchColor);
+            var uncheckedSwitchBrush = new SolidBrush(_uncheckedSwitchColor);
             var checkedFore = new SolidBrush(_checkedForeColor);
             var uncheckedFore = new SolidBrush(_uncheckedForeColor);
-            var borderColorChecked = new Pen(_checkedSwitchColor, _outlineThickness);
-            var borderColorUnchecked = new Pen(backcolor, _outlineThickness);
-            borderColorUnchecked.Alignment = PenAlignment.Center;
+            var checkedOutlinePen = new Pen(_checkedSwitchColor, _outlineThickness);
+            var uncheckedOutlinePen = new Pen(uncheckedSwitchBrush, _outlineThickness);
+            uncheckedOutlinePen.Alignment = PenAlignment.Center;
 
             // Creating a rounded rectangle as an overlay to the background color to create effects when toggled.
             GraphicsPath path = new GraphicsPath();
@@ -471,7 +470,7 @@ namespace Bunifu.UI.WinForms
             path.AddLine(new Point(Width - Height / 2, Height - 1), new Point(Height / 2, Height - 1));
             path.AddArc(new Rectangle(1, 1, Height - 2, Height - 2), 90, 180);
             // Filling the overlay rectangle with the background color.
-            graph.FillPath(bgcolor, path);
+            graph.FillPath(backgroundBrush, path);
 
             // Drawing the text.
             string text = string.Empty;
@@ -491,9 +490,9 @@ namespace Bunifu.UI.WinForms
                 bool isCheckStateFilled = _checkedStyle == SwitchStyles.Fill;
                 bool isCheckStateOutlined = _checkedStyle == SwitchStyles.Outline;
                 if (isCheckStateFilled)
-                    graph.FillEllipse(togglecolor, new Rectangle(Width - Height + 3, 5, Height - 10, Height - 10));
+                    graph.FillEllipse(checkedSwitchBrush, new Rectangle(Width - Height + 3, 5, Height - 10, Height - 10));
                 else if (isCheckStateOutlined)
-                    graph.DrawEllipse(borderColorChecked, new Rectangle(Width - Height + 4, 6, Height - 12, Height - 12));
+                    graph.DrawEllipse(checkedOutlinePen, new Rectangle(Width - Height + 4, 6, Height - 12, Height - 12));
 
                 // Determining whether the control should draw text or not.
                 if (string.IsNullOrEmpty(text) == false)
@@ -511,9 +510,9 @@ namespace Bunifu.UI.WinForms
                 bool isUncheckStateFilled = _uncheckedStyle == SwitchStyles.Fill;
                 bool isUncheckStateOutlined = _uncheckedStyle == SwitchStyles.Outline;
                 if (isUncheckStateFilled)
-                    graph.FillEllipse(backcolor, new Rectangle(5, 5, Height - 10, Height - 10));
+                    graph.FillEllipse(uncheckedSwitchBrush, new Rectangle(5, 5, Height - 10, Height - 10));
                 else if (isUncheckStateOutlined)
-                    graph.DrawEllipse(borderColorUnchecked, new Rectangle(6, 6, Height - 12, Height - 12));
+                    graph.DrawEllipse(uncheckedOutlinePen, new Rectangle(6, 6, Height - 12, Height - 12));
 
                 // Determining whether the control should draw text or not.
                 if (string.IsNullOrEmpty(text) == false)
@@ -526,13 +525,13 @@ namespace Bunifu.UI.WinForms
                 }
             }
 
-            bgcolor.Dispose();
+            backgroundBrush.Dispose();
             checkedFore.Dispose();
             uncheckedFore.Dispose();
-            togglecolor.Dispose();
-            backcolor.Dispose();
-            borderColorChecked.Dispose();
-            borderColorUnchecked.Dispose();
+            checkedSwitchBrush.Dispose();
+            uncheckedSwitchBrush.Dispose();
+            checkedOutlinePen.Dispose();
+            uncheckedOutlinePen.Dispose();
             path.Dispose();
         }
 
@@ -543,8 +542,7 @@ namespace Bunifu.UI.WinForms
 
         protected override void Dispose(bool disposing)
         {
-            bool shouldDispose = disposing && components != null;
-            if (shouldDispose)
+            if (disposing && components != null)
                 components.Dispose();
             base.Dispose(disposing);
         }
