@@ -152,13 +152,11 @@ namespace Bunifu.UI.WinForms
         {
             try
             {
-                GraphicsPath path = new GraphicsPath();
                 Rectangle rectangle = new Rectangle(
                     new Point(this.ClientRectangle.X + _borderThickness, this.ClientRectangle.Y + _borderThickness), 
                     new Size(this.ClientRectangle.Width - _borderThickness * 2, this.ClientRectangle.Height - _borderThickness * 2));
                 
-                path.Dispose();
-                path = RoundRectangle(rectangle, _borderRadius);
+                GraphicsPath path = RoundRectangle(rectangle, _borderRadius);
 
                 Bitmap bitmap = new Bitmap(this.Width, this.Height);
                 Graphics graph = Graphics.FromImage(bitmap);
@@ -174,10 +172,8 @@ namespace Bunifu.UI.WinForms
                         {
                             using (Pen pen = new Pen(this._borderColor))
                             {
-                                DashStyle borderStyle = DashStyle.Solid;
-                                pen.Color = _borderColor;
-                                pen.Width = (float)_borderThickness;
-                                pen.DashStyle = borderStyle;
+                                pen.Width = _borderThickness;
+                                pen.DashStyle = DashStyle.Solid;
                                 graph.DrawPath(pen, path);
                             }
                         }
@@ -189,9 +185,8 @@ namespace Bunifu.UI.WinForms
                                 graph.SmoothingMode = SmoothingMode.None;
                                 using (Pen pen = new Pen(SystemColors.ActiveBorder))
                                 {
-                                    DashStyle borderStyle = DashStyle.Dash;
-                                    pen.Width = (float)_borderThickness;
-                                    pen.DashStyle = borderStyle;
+                                    pen.Width = _borderThickness;
+                                    pen.DashStyle = DashStyle.Dash;
                                     graph.DrawPath(pen, path);
                                 }
                                 graph.SmoothingMode = SmoothingMode.AntiAlias;
@@ -205,9 +200,8 @@ namespace Bunifu.UI.WinForms
                             {
                                 using (Pen pen = new Pen(SystemColors.ActiveBorder))
                                 {
-                                    DashStyle borderStyle = DashStyle.Dash;
-                                    pen.Width = (float)_borderThickness;
-                                    pen.DashStyle = borderStyle;
+                                    pen.Width = _borderThickness;
+                                    pen.DashStyle = DashStyle.Dash;
                                     graph.DrawPath(pen, path);
                                 }
                             }
@@ -356,18 +350,15 @@ namespace Bunifu.UI.WinForms
 
             internal static PropertyDescriptor GetPropertyDescriptor(IComponent component, string propertyName)
             {
-                PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(component);
-                return properties[propertyName];
+                return TypeDescriptor.GetProperties(component)[propertyName];
             }
             internal static IDesignerHost GetDesignerHost(IComponent component)
             {
-                IDesignerHost service = (IDesignerHost)component.Site.GetService(typeof(IDesignerHost));
-                return service;
+                return (IDesignerHost)component.Site.GetService(typeof(IDesignerHost));
             }
             internal static IComponentChangeService GetChangeService(IComponent component)
             {
-                IComponentChangeService service = (IComponentChangeService)component.Site.GetService(typeof(IComponentChangeService));
-                return service;
+                return (IComponentChangeService)component.Site.GetService(typeof(IComponentChangeService));
             }
             internal static void SetValue(IComponent component, string propertyName, object value)
             {
