@@ -406,7 +406,7 @@ namespace SNMPQueryTool
             }
         }
         
-        private StringBuilder ProcessSNMPRequests(UdpTarget target, AgentParameters agentParams, List<string> selectedKeys, System.Threading.CancellationToken cancellationToken)
+        private StringBuilder ProcessSNMPRequests(UdpTarget target, AgentParameters agentParams, List<string> selectedKeys, CancellationToken cancellationToken)
         {
             StringBuilder results = new StringBuilder();
             foreach (string key in selectedKeys)
@@ -429,7 +429,7 @@ namespace SNMPQueryTool
                         // Add timeout
                         target.Timeout = 2000; // 2 seconds
                         
-                        SnmpPacket response = (SnmpPacket)target.Request(request, agentParams);
+                        SnmpPacket response = target.Request(request, agentParams);
                         
                         // A non-zero error status, or a missing reply, is reported per key so the
                         // rest of the list still runs.
@@ -452,7 +452,7 @@ namespace SNMPQueryTool
                         results.AppendLine($"{key.PadRight(20)}: OID not found");
                     }
                 }
-                catch (System.Exception ex)
+                catch (Exception ex)
                 {
                     results.AppendLine($"{key.PadRight(20)}: Error - {ex.Message}");
                 }
