@@ -75,18 +75,18 @@ namespace BelreRix
             if (downloadItem.IsComplete)
             {
                 // The close is tried once, five seconds after completion.
-                this.fivesecondtimer = new System.Threading.Timer(tcallback, null, 5000, Timeout.Infinite);
+                this.fivesecondtimer = new System.Threading.Timer(CloseDownloadProgress, null, 5000, Timeout.Infinite);
             }
             this.frmref.Invoke(new Action(() => {
             // The engine reports -1 while the size is unknown; the bar then stays empty.
             this.downloadProgress.ProgressBar1.Value = Math.Max(0, downloadItem.PercentComplete);
             // 1048576 bytes is one MiB; integer division shows 3,500,000 bytes as 3MB.
-            this.downloadProgress.ProgressPrecentage.Text = downloadItem.PercentComplete.ToString() + "%  " + (downloadItem.ReceivedBytes / 1048576) + "MB" + " / " + (downloadItem.TotalBytes / 1048576) + "MB";
+            this.downloadProgress.ProgressPercentage.Text = downloadItem.PercentComplete.ToString() + "%  " + (downloadItem.ReceivedBytes / 1048576) + "MB" + " / " + (downloadItem.TotalBytes / 1048576) + "MB";
             this.downloadProgress.ProgressFileName.Text = Path.GetFileName(downloadItem.FullPath);
             this.downloadProgress.Update(); }));
         }
 
-        private void tcallback(object state)
+        private void CloseDownloadProgress(object state)
         {
             try
             {

@@ -160,7 +160,7 @@ namespace Tests
                             DownloadProgress window = handler.downloadProgress;
                             Assert.True(window.Visible);
                             Assert.Equal(100, window.ProgressBar1.Value);
-                            Assert.Equal("100%  3MB / 3MB", window.ProgressPrecentage.Text);
+                            Assert.Equal("100%  3MB / 3MB", window.ProgressPercentage.Text);
                             Assert.Equal(name, window.ProgressFileName.Text);
                             Assert.Equal(body, File.ReadAllBytes(Downloaded(name)));
                             Ui.WaitFor(() => window.IsDisposed, 10);

@@ -9,7 +9,7 @@ namespace WebBrowser
     public class DownloadProgress : Form
     {
         public ProgressBar ProgressBar1;
-        public Label ProgressPrecentage;
+        public Label ProgressPercentage;
         public Label ProgressFileName;
 
         public DownloadProgress()
@@ -21,7 +21,7 @@ namespace WebBrowser
         {
             this.ProgressFileName = new Label();
             this.ProgressBar1 = new ProgressBar();
-            this.ProgressPrecentage = new Label();
+            this.ProgressPercentage = new Label();
             this.SuspendLayout();
             // 
             // ProgressFileName
@@ -36,18 +36,18 @@ namespace WebBrowser
             this.ProgressBar1.Name = "ProgressBar1";
             this.ProgressBar1.Size = new Size(360, 23);
             // 
-            // ProgressPrecentage
+            // ProgressPercentage
             // 
-            this.ProgressPrecentage.Location = new Point(12, 62);
-            this.ProgressPrecentage.Name = "ProgressPrecentage";
-            this.ProgressPrecentage.Size = new Size(360, 20);
+            this.ProgressPercentage.Location = new Point(12, 62);
+            this.ProgressPercentage.Name = "ProgressPercentage";
+            this.ProgressPercentage.Size = new Size(360, 20);
             // 
             // DownloadProgress
             // 
             this.ClientSize = new Size(384, 91);
             this.Controls.Add(this.ProgressFileName);
             this.Controls.Add(this.ProgressBar1);
-            this.Controls.Add(this.ProgressPrecentage);
+            this.Controls.Add(this.ProgressPercentage);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
