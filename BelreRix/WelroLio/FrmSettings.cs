@@ -214,13 +214,13 @@ namespace WelroLio
         {
             // Only the exact string "True" turns the switch on, so any other stored value reads as
             // off. A missing entry defaults to on.
-            oblaTec22.Checked = Config.GetEntry("RuffleActive", "True") == "True" ? true : false;
+            oblaTec22.Checked = Config.GetEntry("RuffleActive", "True") == "True";
             // The saved display text is assigned directly, so renaming a dropdown item stops an
             // earlier saved choice from matching it. "Google" and "Match System" apply when no
             // entry has been stored yet.
             bunifuDropdown1.Text = Config.GetEntry("SearchEngine", "Google");
             bunifuDropdown2.Text = Config.GetEntry("Theme", "Match System");
-            oblaTec23.Checked = Config.GetEntry("RoundBorders", "True") == "True" ? true : false;
+            oblaTec23.Checked = Config.GetEntry("RoundBorders", "True") == "True";
         }
 
         private void bunifuDropdown1_SelectedValueChanged(object sender, EventArgs e)
