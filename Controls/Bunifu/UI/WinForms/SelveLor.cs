@@ -354,15 +354,15 @@ namespace Bunifu.UI.WinForms
 
                 Rectangle rectangle = new Rectangle(new Point(Bounds.X + ImageMargin.Left + borderThickness, Bounds.Y + ImageMargin.Top + borderThickness), new Size(Width, Height));
 
-                double pow = Math.Pow((double)(2 * (DrawingRectangle.Width / 2)), 2.0);
-                double num = Math.Round(3.1415926535897931, 2) * Math.Pow((double)(DrawingRectangle.Width / 2), 2.0);
+                double squareArea = Math.Pow((double)(2 * (DrawingRectangle.Width / 2)), 2.0);
+                double circleArea = Math.Round(Math.PI, 2) * Math.Pow((double)(DrawingRectangle.Width / 2), 2.0);
 
-                int num1 = (int)Math.Sqrt((pow - num) / 8.0);
+                int circleInset = (int)Math.Sqrt((squareArea - circleArea) / 8.0);
 
                 if (style == UserControlStyles.Round)
                 {
                     graphicsPath.AddEllipse(DrawingRectangle.X + borderThickness, DrawingRectangle.Y + borderThickness, DrawingRectangle.Width - borderThickness - 1, DrawingRectangle.Height - borderThickness - 1);
-                    rectangle = new Rectangle(new Point(DrawingRectangle.X + ImageMargin.Left + num1 + borderThickness, DrawingRectangle.Y + ImageMargin.Top + borderThickness + num1), new Size(DrawingRectangle.Width - borderThickness - (num1 * 2 + ImageMargin.Right), DrawingRectangle.Height - borderThickness - num1 * 2 - ImageMargin.Bottom));
+                    rectangle = new Rectangle(new Point(DrawingRectangle.X + ImageMargin.Left + circleInset + borderThickness, DrawingRectangle.Y + ImageMargin.Top + borderThickness + circleInset), new Size(DrawingRectangle.Width - borderThickness - (circleInset * 2 + ImageMargin.Right), DrawingRectangle.Height - borderThickness - circleInset * 2 - ImageMargin.Bottom));
                 }
                 else
                 {
@@ -493,12 +493,9 @@ namespace Bunifu.UI.WinForms
                 _borderColorSaved = BorderColor;
             }
 
-            bool allowMouseEffects = AllowMouseEffects;
-            if (allowMouseEffects)
+            if (AllowMouseEffects)
             {
-                allowMouseEffects = AllowAnimations;
-                bool flag = allowMouseEffects;
-                if (flag)
+                if (AllowAnimations)
                 {
                     Transition.run(this, "BackgroundColor", BackgroundColor.LightenBy(ColorContrastOnHover), new TransitionType_EaseInEaseOut(AnimationSpeed));
                 }
@@ -506,12 +503,9 @@ namespace Bunifu.UI.WinForms
                 {
                     BackgroundColor = BackgroundColor.LightenBy(ColorContrastOnHover);
                 }
-                allowMouseEffects = AllowBorderColorChanges;
-                flag = allowMouseEffects;
-                if (flag)
+                if (AllowBorderColorChanges)
                 {
-                    bool _allowAnimations = AllowAnimations;
-                    if (_allowAnimations)
+                    if (AllowAnimations)
                     {
                         Transition.run(this, "BorderColor", BorderColor.LightenBy(ColorContrastOnHover), new TransitionType_EaseInEaseOut(AnimationSpeed));
                     }
@@ -527,12 +521,9 @@ namespace Bunifu.UI.WinForms
         {
             base.OnMouseLeave(e);
             _leaveTransitionEnds = DateTime.Now.AddMilliseconds(AnimationSpeed);
-            bool allowMouseEffects = AllowMouseEffects;
-            if (allowMouseEffects)
+            if (AllowMouseEffects)
             {
-                allowMouseEffects = AllowAnimations;
-                bool flag = allowMouseEffects;
-                if (flag)
+                if (AllowAnimations)
                 {
                     Transition.run(this, "BackgroundColor", _backColorSaved, new TransitionType_EaseInEaseOut(AnimationSpeed));
                 }
@@ -540,12 +531,9 @@ namespace Bunifu.UI.WinForms
                 {
                     BackgroundColor = _backColorSaved;
                 }
-                allowMouseEffects = AllowBorderColorChanges;
-                flag = allowMouseEffects;
-                if (flag)
+                if (AllowBorderColorChanges)
                 {
-                    bool _allowAnimations = AllowAnimations;
-                    if (_allowAnimations)
+                    if (AllowAnimations)
                     {
                         Transition.run(this, "BorderColor", _borderColorSaved, new TransitionType_EaseInEaseOut(AnimationSpeed));
                     }
@@ -560,12 +548,9 @@ namespace Bunifu.UI.WinForms
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            bool allowMouseEffects = AllowMouseEffects;
-            if (allowMouseEffects)
+            if (AllowMouseEffects)
             {
-                allowMouseEffects = AllowAnimations;
-                bool flag = allowMouseEffects;
-                if (flag)
+                if (AllowAnimations)
                 {
                     Transition.run(this, "BackgroundColor", BackgroundColor.DarkenBy(ColorContrastOnClick), new TransitionType_EaseInEaseOut(AnimationSpeed));
                 }
@@ -573,12 +558,9 @@ namespace Bunifu.UI.WinForms
                 {
                     BackgroundColor = BackgroundColor.DarkenBy(ColorContrastOnClick);
                 }
-                allowMouseEffects = AllowBorderColorChanges;
-                flag = allowMouseEffects;
-                if (flag)
+                if (AllowBorderColorChanges)
                 {
-                    bool _allowAnimations = AllowAnimations;
-                    if (_allowAnimations)
+                    if (AllowAnimations)
                     {
                         Transition.run(this, "BorderColor", BorderColor.DarkenBy(ColorContrastOnClick), new TransitionType_EaseInEaseOut(AnimationSpeed));
                     }
@@ -593,12 +575,9 @@ namespace Bunifu.UI.WinForms
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
-            bool allowMouseEffects = AllowMouseEffects;
-            if (allowMouseEffects)
+            if (AllowMouseEffects)
             {
-                allowMouseEffects = AllowAnimations;
-                bool flag = allowMouseEffects;
-                if (flag)
+                if (AllowAnimations)
                 {
                     Transition.run(this, "BackgroundColor", _backColorSaved, new TransitionType_EaseInEaseOut(AnimationSpeed));
                 }
@@ -606,12 +585,9 @@ namespace Bunifu.UI.WinForms
                 {
                     BackgroundColor = _backColorSaved;
                 }
-                allowMouseEffects = AllowBorderColorChanges;
-                flag = allowMouseEffects;
-                if (flag)
+                if (AllowBorderColorChanges)
                 {
-                    bool _allowAnimations = AllowAnimations;
-                    if (_allowAnimations)
+                    if (AllowAnimations)
                     {
                         Transition.run(this, "BorderColor", _borderColorSaved, new TransitionType_EaseInEaseOut(AnimationSpeed));
                     }
@@ -673,8 +649,7 @@ namespace Bunifu.UI.WinForms
             {
                 get
                 {
-                    bool flag = _actionLists == null;
-                    if (flag)
+                    if (_actionLists == null)
                     {
                         _actionLists = new DesignerActionListCollection();
                         _actionLists.Add(new BunifuControlActionList(Component));
