@@ -19,7 +19,7 @@ namespace Bunifu.UI.Winforms
     {
         #region declarations
 
-        private double CONST = 1.6; // Added border thickness ratio on X Axis
+        private double _BorderRatio = 1.6; // Added border thickness ratio on X Axis
         private int _Value; // Progress bar value
         private int _MaximumValue = 100; // Progress bar maximum value
         private int _AnimationStep = 10; // Divisor of the remaining distance per animation cycle
@@ -346,33 +346,33 @@ namespace Bunifu.UI.Winforms
         #region Calculations
         private int ValueToPixel(int Value)
         {
-            double CONST1 = CONST;
+            double borderRatio = _BorderRatio;
 
             // A single-colored progress uses no extra border ratio
             if (ProgressColorLeft == ProgressColorRight)
             {
-                CONST1 = 1;
+                borderRatio = 1;
             }
             // Without an extra ratio (single colour) the track is Width - 2*BorderThickness. With
             // a gradient it is Width - 2*1.6*BorderThickness. The value counts from MinimumValue.
             // For example, Width 284, BorderThickness 2 and range 0..100 give Value 50 →
             // 50*277.6/100 = 138.8 → 139 px (gradient) or 50*280/100 = 140 px (single colour).
             // The width term is a double, so the division is not integer division.
-            int returnValue = (int)Math.Round((((Value - MinimumValue) * (this.Width - (BorderThickness * CONST1 * 2))) / (MaximumValue - MinimumValue)), 0);
+            int returnValue = (int)Math.Round((((Value - MinimumValue) * (this.Width - (BorderThickness * borderRatio * 2))) / (MaximumValue - MinimumValue)), 0);
 
             return returnValue;
         }
 
         private int PixelToValue(int Pixel)
         {
-            double CONST1 = CONST;
+            double borderRatio = _BorderRatio;
 
             // A single-colored progress uses no extra border ratio
             if (ProgressColorLeft == ProgressColorRight)
             {
-                CONST1 = 1;
+                borderRatio = 1;
             }
-            int returnValue = (int)Math.Round(((Pixel * (this.Width - (BorderThickness * CONST1 * 2))) / (MaximumValue - MinimumValue)), 0);
+            int returnValue = (int)Math.Round(((Pixel * (this.Width - (BorderThickness * borderRatio * 2))) / (MaximumValue - MinimumValue)), 0);
 
             return returnValue;
         }
@@ -422,9 +422,9 @@ namespace Bunifu.UI.Winforms
                 gfx.SmoothingMode = SmoothingMode.HighQuality;
                 gfx.Clear(Color.Transparent);
                 // The inset is truncated: BorderThickness 2 * 1.6 = 3.2 → 3 px on every side.
-                Rectangle ContaineRect = new Rectangle((int)(BorderThickness * CONST), (int)(BorderThickness * CONST), Width - (int)(BorderThickness * CONST) * 2, Height - (int)(BorderThickness * CONST) * 2);
+                Rectangle ContainerRect = new Rectangle((int)(BorderThickness * _BorderRatio), (int)(BorderThickness * _BorderRatio), Width - (int)(BorderThickness * _BorderRatio) * 2, Height - (int)(BorderThickness * _BorderRatio) * 2);
                 using (Pen pen = new Pen(ProgressColorLeft, 1))
-                    DrawRoundedRectangle(gfx, ContaineRect, BorderRadius, pen, ProgressColorLeft);
+                    DrawRoundedRectangle(gfx, ContainerRect, BorderRadius, pen, ProgressColorLeft);
 
                 progressPanel.Image?.Dispose();
                 progressPanel.Image = ProgressBox;
@@ -470,9 +470,9 @@ namespace Bunifu.UI.Winforms
             {
                 gfx.SmoothingMode = SmoothingMode.HighQuality;
                 gfx.Clear(Color.Transparent);
-                Rectangle ContaineRect = new Rectangle((int)(BorderThickness * CONST), (int)(BorderThickness * CONST), Width - (int)(BorderThickness * CONST) * 2, Height - (int)(BorderThickness * CONST) * 2);
+                Rectangle ContainerRect = new Rectangle((int)(BorderThickness * _BorderRatio), (int)(BorderThickness * _BorderRatio), Width - (int)(BorderThickness * _BorderRatio) * 2, Height - (int)(BorderThickness * _BorderRatio) * 2);
                 using (Pen pen = new Pen(ProgressColorLeft, 1))
-                    DrawRoundedRectangle(gfx, ContaineRect, BorderRadius, pen, ProgressColorLeft);
+                    DrawRoundedRectangle(gfx, ContainerRect, BorderRadius, pen, ProgressColorLeft);
 
                 progressPanel.Image?.Dispose();
                 progressPanel.Image = ProgressBox;
@@ -494,9 +494,9 @@ namespace Bunifu.UI.Winforms
                 gfx.Clear(Color.Transparent);
                 // The pen is centred on the path, so insetting by BorderThickness keeps the stroke
                 // inside the bitmap.
-                Rectangle ContaineRect = new Rectangle(BorderThickness, BorderThickness, Width - (BorderThickness) * 2, Height - (BorderThickness) * 2);
+                Rectangle ContainerRect = new Rectangle(BorderThickness, BorderThickness, Width - (BorderThickness) * 2, Height - (BorderThickness) * 2);
                 using (Pen pen = new Pen(BorderColor, (float)BorderThickness))
-                    DrawRoundedRectangle(gfx, ContaineRect, BorderRadius, pen, ProgressBackColor);
+                    DrawRoundedRectangle(gfx, ContainerRect, BorderRadius, pen, ProgressBackColor);
                 this.BackgroundImage?.Dispose();
                 this.BackgroundImage = bg;
                 gfx.Dispose();
